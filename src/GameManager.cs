@@ -1,4 +1,3 @@
-using Enemies;
 using System;
 using System.Collections;
 using System.Collections.Generic;

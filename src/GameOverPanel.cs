@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Advertisements;
 
 /// <summary>
 /// Game-over panel. The first stage of each chapter offers only a restart. Every other stage offers

@@ -87,7 +87,7 @@ public class SpawnManager : MonoBehaviour
 
         
         if (GameManager.gameMode ==
-            GameManager.GameMode.StageMode) InvokeRepeating("Spawn", spawnTime, spawnTime);
+            GameManager.GameMode.MainGameMode) InvokeRepeating("Spawn", spawnTime, spawnTime);
 
         if (GameManager.gameMode ==
             GameManager.GameMode.ArenaMode)

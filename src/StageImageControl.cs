@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Advertisements;
-using GoogleMobileAds.Api;
 
 /// <summary>
 /// Stage intro. Shows the task, pauses time and offers a paid skip.

@@ -133,7 +133,7 @@ public class UpgradePanel : MonoBehaviour
         CheckSlotsNull();
 
         goButtonText = goButton.GetComponentInChildren<Text>();
-        if (GameManager.gameMode == GameManager.GameMode.Next_Stage)
+        if (GameManager.gameMode == GameManager.GameMode.MainGameMode)
         {
             // Takes the scene file name from its build path; for "Assets/Scenes/Stage2.unity",
             // splitting on "/" and "." gives [Assets, Scenes, Stage2, unity], and the
@@ -281,7 +281,7 @@ public class UpgradePanel : MonoBehaviour
     public void GO()
     {
         TutorialManager.instance.AllImageOFF();
-        if (GameManager.gameMode == GameManager.GameMode.Next_Stage)
+        if (GameManager.gameMode == GameManager.GameMode.MainGameMode)
         {
             SceneManager.LoadSceneAsync(GameManager.nextStage);
         }
