@@ -17,6 +17,15 @@ public abstract class Fresh : IDisposable
 
     protected Fresh()
     {
+        saveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Restart();
+    }
+
+    /// <summary>
+    /// A new run of the player that keeps the save folder, as quitting and starting again would.
+    /// </summary>
+    protected void Restart()
+    {
         Host.Reset();
         foreach (Type type in typeof(GameManager).Assembly.GetTypes())
         {
@@ -30,7 +39,6 @@ public abstract class Fresh : IDisposable
             }
             if (!readOnly && type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
         }
-        saveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Host.PersistentDataPath = saveFolder;
     }
 
