@@ -178,7 +178,7 @@ public class MobController : CharacterController
                 if (allVectors.Count <= 0) // и если не раскиданы при сейве уже
                 {
                     // движение к игроку
-                    _transform.Translate((player.transform.position - _transform.position).normalized * speedWalk * Time.deltaTime);
+                    _transform.Translate((player.transform.position - _transform.position).normalized * speedWalk * Time.deltaTime, Space.World);
                     RotationLook(player.transform.position);
                 } else
                 {
@@ -188,7 +188,7 @@ public class MobController : CharacterController
             }
             else // движение по нормам ограничения выхода, которые раскиданы по карте
             {
-                _transform.Translate( (directionPoint - _transform.position).normalized * speedWalk * Time.deltaTime);
+                _transform.Translate( (directionPoint - _transform.position).normalized * speedWalk * Time.deltaTime, Space.World);
 
                 RotationLook(directionPoint);
 
