@@ -68,6 +68,7 @@ public static class StageScene
         medic.AddComponent<MedicController>();
         medic.GetComponent<MobController>().isCharacter = CharacterController.Characters.isMedic;
         Host.PutResource("Mobs/Medic", medic);
+        Host.PutResource("Support/HelicopterSupport", Prefabs.Asset("HelicopterSupport", typeof(HelicopterSupport)));
 
         foreach (string name in new[] { "Enemy", "EnemyAssault", "EnemyElite", "EnemyGrenade", "EnemyCommander", "EnemySniper",
                      "EnemyEliteShotgun", "EnemyElitePMK", "EnemyBazooka", "EnemyDeadMan", "BigEnemy", "BossEnemy" })

@@ -161,4 +161,184 @@ public class StageTests : Fresh
         Assert.True(bar.value > 35f);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J13_TheKillTargetEndsTheStageWithRewardsSavedTheTallyAndTheUpgradeScene()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        TutorialManager.tutorial.Add("Swipe");
+        GameManager.currentTokens = 10;
+        StageScene.Load(2);
+        StageScene.StartStage();
+        GameManager.enemiesOnStage = 1;
+        GameManager.currentTokensOnStage = 7;
+        EnemyAt("Enemy", new Vector3(0, 0, 10));
+
+        Host.Run(2f);
+        Assert.True(GameManager.end);
+        Assert.Equal(117, GameManager.currentTokens);
+        Assert.Equal(6, GameManager.recordScore);
+        Assert.Equal(3, GameManager.nextStage);
+        DataManager.LoadData();
+        Assert.Equal(117, DataManager.gameData.tokens);
+        Assert.Equal(2, DataManager.gameData.finalStage);
+        Assert.Equal(new[] { "STAGE 1-1" }, DataManager.gameData.openedSlots);
+        Assert.Equal(new[] { "STAGE 1-1" }, DataManager.gameData.finaledStages);
+
+        UIcontrol ui = UIcontrol.instance;
+        Assert.False(ui.pauseButton.activeSelf || ui.endStagePanel.activeSelf);
+        Host.Run(3f);
+        EndStagePanel tally = ui.endStagePanel.GetComponent<EndStagePanel>();
+        Assert.True(ui.endStagePanel.activeSelf && tally.openedSlotImage.gameObject.activeSelf);
+        Assert.Equal(CharacterController.States.EndIdle, StageScene.Player().state);
+        Host.Run(3f);
+        Assert.Equal("117", tally.countAllTotensText.text);
+
+        tally.OpenUpgradeScene();
+        Host.Frame();
+        Assert.Equal("UpgradeScene", SceneManager.GetActiveScene().name);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J13_OnABossStageTheKillTargetBringsTheBossWhoseDeathEndsTheStage()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        StageScene.Load(6);
+        StageScene.StartStage();
+        GameManager.enemiesOnStage = 1;
+        EnemyController last = EnemyAt("Enemy", new Vector3(0, 0, 40));
+        Host.Frame();
+        last.TakeDamage(100f, false);
+
+        EnemyController boss = System.Array.Find(All<EnemyController>(), e => e.isBoss);
+        UIcontrol ui = UIcontrol.instance;
+        Assert.False(GameManager.end);
+        Assert.Equal(new Vector3(0, 0, 80), boss.transform.position);
+        Assert.True(ui.indicatorParent.activeSelf);
+        Assert.Same(boss.transform, ui.indicatorParent.GetComponent<OffScreenIndicator>().bossPosition);
+        Host.Run(0.6f);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(ui.canvasUI.activeSelf);
+
+        boss.GetComponent<CameraBoss>().EndAnimation();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(ui.canvasUI.activeSelf);
+        Assert.Same(SoundManager.instance.bossMusic, SoundManager.instance.musicSource.clip);
+        boss.TakeDamage(1000f, false);
+        Assert.True(GameManager.end);
+        Assert.Contains("STAGE 1-5", GameManager.finaledStages);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J14_ThePlayersDeathShowsTheGameOverPanelWhereTokensBuyAContinue()
+    {
+        StageScene.Boot();
+        Squad("Handgun", "Handgun");
+        GameManager.currentTokens = 100;
+        StageScene.Load(3);
+        StageScene.StartStage();
+        Host.Run(0.5f);
+        PlayerController player = StageScene.Player();
+
+        player.TakeDamage(1000f, false);
+        Host.Run(2.1f);
+        GameOverPanel panel = UIcontrol.instance.gameOverPanel.GetComponent<GameOverPanel>();
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.False(panel.restartImage.gameObject.activeSelf);
+        Assert.Equal("Continue 2", panel.restartImageFree.GetComponentInChildren<Text>().text);
+        Assert.Equal(CharacterController.States.Idle, player.mobs[0].GetComponent<MobController>().state);
+        Assert.Equal(2, GameManager.nextStage);
+        Assert.Equal(0, DataManager.gameData.finalStage);
+
+        panel.PayTokens();
+        Host.Frame();
+        Assert.Equal(50, DataManager.gameData.tokens);
+        Assert.Equal(2, DataManager.gameData.finalStage);
+        Assert.Equal(3, GameManager.nextStage);
+        Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
+        Assert.NotSame(player, StageScene.Player());
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J14_ContinuesRunOutAndChapterStartsOfferOnlyARestart()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        GameManager.currentTokens = 50;
+        StageScene.Load(3);
+        GameOverPanel panel = UIcontrol.instance.gameOverPanel.GetComponent<GameOverPanel>();
+        UIcontrol.instance.GameOverPanelON();
+        panel.PayTokens();
+        Assert.True(panel.notTokensInfo.activeSelf);
+
+        panel.ContinueAfterVideo();
+        panel.ContinueAfterVideo();
+        Host.Frame();
+        Assert.Equal(0, DataManager.gameData.watchCountContinue);
+        UIcontrol.instance.GameOverPanelON();
+        Assert.False(panel.restartImageFree.gameObject.activeSelf);
+
+        StageScene.Load(7);
+        UIcontrol.instance.GameOverPanelON();
+        Assert.True(panel.restartImage.gameObject.activeSelf && !panel.restartImageFree.gameObject.activeSelf);
+        GameManager.currentScores = 9;
+        panel.ExitInMainMenu();
+        Host.Frame();
+        Assert.Equal(0, DataManager.gameData.score);
+        Assert.Equal("UpgradeScene", SceneManager.GetActiveScene().name);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J15_TheSupportPanelPausesAndSendsATrooperByHelicopterAndTheOtherSupports()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        foreach (string support in new[] { "Trooper", "PickUpTokens", "Helicopter" }) GameManager.updateSupport[support] = "succes";
+        GameManager.updateSupport["Medic"] = "unlocked";
+        GameManager.achivments.support = 8;
+        StageScene.Load(3);
+        StageScene.StartStage();
+        UIcontrol ui = UIcontrol.instance;
+        SupportPanel panel = ui.SupportPanel.GetComponent<SupportPanel>();
+
+        ui.SupportPanel.SetActive(true);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(panel.trooperImage.interactable && !panel.medicImage.interactable);
+        Assert.True(panel.medicImage.GetComponent<SupportInfoInGame>().lockImage.gameObject.activeSelf);
+        Vector3 drop = StageScene.Player().transform.position;
+        panel.Trooper();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(ui.SupportPanel.activeSelf);
+        HelicopterSupport helicopter = Assert.Single(All<HelicopterSupport>());
+        Assert.Equal(drop + Vector3.up * 50, helicopter.transform.position);
+
+        Host.Run(4f);
+        MobController trooper = Assert.Single(All<MobController>());
+        Assert.Equal(CharacterController.States.Idle, trooper.state);
+        Assert.True(trooper.transform.position.y <= 0.02f && !trooper._active);
+        Assert.True(trooper.GetComponent<MarkerPrison>().parentImage.activeSelf);
+
+        ui.SupportPanel.SetActive(true);
+        Assert.False(panel.trooperImage.interactable);
+        Assert.True(panel.trooperImage.GetComponent<SupportInfoInGame>().spentText.gameObject.activeSelf);
+        panel.PickTokensStart();
+        Assert.True(SpawnManager.autoPick);
+        Steamworks.SteamUserStats.GetAchievement("achievement_07", out bool tenUses);
+        Assert.True(tenUses);
+        ui.SupportPanel.SetActive(true);
+        panel.Helicopter();
+        Assert.True(ui.HelicopterImage.activeSelf);
+        Steamworks.SteamUserStats.GetAchievement("achievement_06", out bool helicopterUsed);
+        Assert.True(helicopterUsed);
+        Assert.Equal(11, DataManager.gameData.support);
+        Host.Run(8f);
+        Assert.Empty(All<HelicopterSupport>());
+        Assert.Empty(Host.Errors);
+    }
 }
