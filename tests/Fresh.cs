@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using StandIn;
@@ -27,19 +28,26 @@ public abstract class Fresh : IDisposable
     protected void Restart()
     {
         Host.Reset();
+        foreach (var initial in Initial)
+        {
+            object value = initial.Value;
+            bool fresh = value != null && !(value is string) && !value.GetType().IsValueType;
+            initial.Key.SetValue(null, fresh ? Activator.CreateInstance(value.GetType()) : value);
+        }
+        Host.PersistentDataPath = saveFolder;
+    }
+
+    // The game's statics as the first run found them; collections come back as new empty ones.
+    static readonly Dictionary<FieldInfo, object> Initial = new Dictionary<FieldInfo, object>();
+
+    static Fresh()
+    {
         foreach (Type type in typeof(GameManager).Assembly.GetTypes())
         {
             if (type.ContainsGenericParameters) continue;
-            bool readOnly = false;
             foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (f.IsLiteral) continue;
-                if (f.IsInitOnly) { readOnly = true; continue; }
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            }
-            if (!readOnly && type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+                if (!f.IsLiteral && !f.IsInitOnly) Initial[f] = f.GetValue(null);
         }
-        Host.PersistentDataPath = saveFolder;
     }
 
     public void Dispose()

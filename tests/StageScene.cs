@@ -70,6 +70,9 @@ public static class StageScene
         Host.PutResource("Mobs/Medic", medic);
         Host.PutResource("Support/HelicopterSupport", Prefabs.Asset("HelicopterSupport", typeof(HelicopterSupport)));
 
+        foreach (string name in new[] { "VehicleEnemy", "HelicopterEnemy", "Tank", "MechEnemy" })
+            Host.PutResource("EnemyVehicles/" + name, Vehicle(name));
+
         foreach (string name in new[] { "Enemy", "EnemyAssault", "EnemyElite", "EnemyGrenade", "EnemyCommander", "EnemySniper",
                      "EnemyEliteShotgun", "EnemyElitePMK", "EnemyBazooka", "EnemyDeadMan", "BigEnemy", "BossEnemy" })
             Host.PutResource("Enemies/" + name, Enemy(name));
@@ -145,6 +148,37 @@ public static class StageScene
         boss.text1.gameObject.AddComponent<Animator>();
         boss.text2 = Prefabs.Add<Text>(go, "Title2");
         boss.text2.gameObject.AddComponent<Animator>();
+        return go;
+    }
+
+    static GameObject Vehicle(string name)
+    {
+        GameObject go = Host.NewAsset(name);
+        go.tag = "VehicleEnemy";
+        go.layer = Layer("Enemies");
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.center = new Vector3(0, 1, 0);
+        box.size = new Vector3(2, 2, 3);
+        go.AddComponent<AudioSource>();
+        var vehicle = go.AddComponent<VehicleController>();
+        vehicle.speedWalk = 4f;
+        vehicle.speedRotation = 5f;
+        vehicle.startHealth = 100f;
+        vehicle.state = CharacterController.States.Move;
+        vehicle.isCharacter = CharacterController.Characters.isVehicle;
+        vehicle.turret = Prefabs.Child(go, "Turret").transform;
+        vehicle.deadEffect = Prefabs.Child(go, "DeadEffect", false);
+        vehicle.deadEffect.AddComponent<AudioSource>();
+        vehicle.smokeEffect = Prefabs.Child(go, "Smoke", false);
+        vehicle.hull = Prefabs.Child(go, "Hull");
+        vehicle.hull.AddComponent<AudioSource>();
+        Transform muzzle = Prefabs.Child(vehicle.turret.gameObject, "Muzzle").transform;
+        muzzle.localPosition = new Vector3(0, 0.5f, 1.5f);
+        var weapon = go.AddComponent<WeaponController>();
+        weapon.currentWeapon = WeaponController.Weapons.RobotGun;
+        weapon.gunFires = new[] { muzzle };
+        go.AddComponent<MovingController>().distanceRayCast = 5f;
         return go;
     }
 

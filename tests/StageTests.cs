@@ -341,4 +341,117 @@ public class StageTests : Fresh
         Assert.Empty(All<HelicopterSupport>());
         Assert.Empty(Host.Errors);
     }
+
+    static GameObject Spawned(string path, Vector3 position)
+    {
+        return Object.Instantiate(Resources.Load<GameObject>(path), position, Quaternion.identity);
+    }
+
+    [Fact]
+    public void J16_ArenaWavesRaiseTheSpawnsBringVehiclesAndTheEndPanelGrantsRewards()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        GameManager.gameMode = GameManager.GameMode.ArenaMode;
+        StageScene.Load(20);
+        StageScene.StartStage();
+        UIcontrol ui = UIcontrol.instance;
+        PlayerController player = StageScene.Player();
+        player.armor = 1e6f;
+        Assert.Equal("WAVE 1", ui.waveText.text);
+        Assert.True(ui.waveText.gameObject.activeSelf);
+
+        Host.Run(10f);
+        Assert.False(ui.waveText.gameObject.activeSelf);
+        EnemyController[] enemies = All<EnemyController>();
+        Assert.Equal(3, enemies.Length);
+        Assert.All(enemies, e => Assert.Equal("EnemyAssault(Clone)", e.name));
+        foreach (EnemyController enemy in enemies) enemy.TakeDamage(1000f, false);
+
+        GameManager.arena.currentWave = 5;
+        int cap = GameManager.levelMass.maxCountEnemies;
+        Host.Run(50.1f);
+        Assert.Equal(6, GameManager.arena.currentWave);
+        Assert.Equal(cap + 1, GameManager.levelMass.maxCountEnemies);
+        Assert.Empty(All<VehicleController>());
+        Host.Run(34f);
+        VehicleController vehicle = Assert.Single(All<VehicleController>());
+        Assert.True(vehicle._active && vehicle.name == "VehicleEnemy(Clone)");
+
+        GameManager.currentScoresOnStage = 160;
+        player.armor = 0f;
+        player.TakeDamage(1e6f, false);
+        Host.Run(2.1f);
+        ArenaEndPanel panel = ui.arenaEndPanel.GetComponent<ArenaEndPanel>();
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.True(panel.openedSkinImage.gameObject.activeSelf);
+        Assert.True(panel.openedTrooperImage.gameObject.activeSelf);
+        Assert.Equal(new[] { "yellow", "grey", "green", "blue" }, DataManager.gameData.unlockedSkins);
+        Assert.Contains("AssaultrifleG36", DataManager.gameData.unlockedTypes);
+
+        panel.ExitInUpgradeScene();
+        Host.Frame();
+        Assert.Equal("UpgradeScene", SceneManager.GetActiveScene().name);
+        Assert.False(TutorialManager.arenaImageON);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J17_VehiclesDriveTurnAwayFromWallsShootCrushAndDieWithEffects()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        StageScene.Load(3);
+        StageScene.StartStage();
+        var wall = new GameObject("Wall");
+        wall.layer = StageScene.Layer("Environment");
+        wall.transform.position = new Vector3(60, 1, 10);
+        wall.AddComponent<BoxCollider>().size = new Vector3(10, 3, 1);
+        EnemyController crushed = EnemyAt("Enemy", new Vector3(60, 0, 3));
+        MobController target = Spawned("Mobs/Mob", new Vector3(50, 0, 0)).GetComponent<MobController>();
+        VehicleController vehicle = Spawned("EnemyVehicles/VehicleEnemy", new Vector3(60, 0, 0)).GetComponent<VehicleController>();
+        vehicle._active = true;
+        vehicle.angleRotation = vehicle.startAngle();
+        SpawnManager.currentCountEnemies++;
+
+        Host.Run(4f);
+        Assert.True(crushed._dead && target._dead);
+        Vector3 position = vehicle.transform.position;
+        Assert.True(position.z > 2f && position.z < 9f && System.Math.Abs(position.x - 60f) > 1f);
+
+        vehicle.TakeDamage(1000f, true);
+        Assert.True(vehicle._dead && vehicle.deadEffect.activeSelf && vehicle.smokeEffect.activeSelf);
+        Assert.False(vehicle.hull.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(2, GameManager.currentScoresOnStage);
+        Host.Run(3.1f);
+        Assert.False(vehicle.deadEffect.activeSelf);
+        Assert.True(vehicle.smokeEffect.activeSelf && vehicle.transform.position == position);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J19_ThePausePanelShowsTheStageTokensKillsAndTheRewardPreview()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        GameManager.currentTokens = 40;
+        GameManager.currentScores = 12;
+        StageScene.Load(7);
+        GameObject pause = UIcontrol.instance.pausePanel;
+        SettingsController settings = pause.GetComponent<SettingsController>();
+
+        pause.SetActive(true);
+        Assert.Equal("STAGE 2-1", settings.stage.text);
+        Assert.Equal("+350", settings.tokensReward.GetComponentInChildren<Text>().text);
+        Assert.Equal("40", settings.tokensText.text);
+        Assert.Equal("12", settings.maxKillsText.text);
+        Assert.True(settings.supportReward.gameObject.activeSelf && !settings.slotReward.gameObject.activeSelf);
+        Assert.True(settings.textExit.gameObject.activeSelf && !settings.textExitArena.gameObject.activeSelf);
+
+        pause.SetActive(false);
+        GameManager.updateSupport["PickUpTokens"] = "unlocked";
+        pause.SetActive(true);
+        Assert.False(settings.supportReward.gameObject.activeSelf || settings.slotReward.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
 }
