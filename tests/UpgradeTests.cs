@@ -31,7 +31,6 @@ public class UpgradeTests : Fresh
             d.trooperInSlot["Slot0"] = "Handgun";
             d.trooperInSlot["Slot1"] = "Shotgun";
         });
-        GameManager.arenaStage = 20; // its initial value, which Fresh.Restart fails to restore on .NET 10
         UpgradePanel p = scene.Open();
         Assert.Equal(("250", "40"), (Label(p.tokens), Label(p.skull)));
         Assert.False(p.slots[2].transform.GetChild(0).gameObject.activeSelf);
