@@ -154,6 +154,7 @@ public class GameManager : MonoBehaviour
 
         armor = DataManager.gameData.armorPurchased;
         support = DataManager.gameData.supportPurchased;
+        newSupport = DataManager.gameData.newSupport;
 
         watchCountContinue = DataManager.gameData.watchCountContinue;
 

@@ -26,7 +26,7 @@ public class UpgradeTests : Fresh
     {
         var scene = Boot(d =>
         {
-            (d.tokens, d.score, d.finalStage, d.hardMode) = (250, 40, 2, true);
+            (d.tokens, d.score, d.finalStage, d.hardMode, d.newSupport) = (250, 40, 2, true, true);
             d.openedSlots.AddRange(new[] { "STAGE 1-1", "STAGE 1-3" });
             d.trooperInSlot["Slot0"] = "Handgun";
             d.trooperInSlot["Slot1"] = "Shotgun";
@@ -35,7 +35,7 @@ public class UpgradeTests : Fresh
         Assert.Equal(("250", "40"), (Label(p.tokens), Label(p.skull)));
         Assert.False(p.slots[2].transform.GetChild(0).gameObject.activeSelf);
         Assert.Equal(("Handgun", "Shotgun"), (p.slots[0].sprite.name, p.slots[1].sprite.name));
-        Assert.True(p.goButton.interactable && p.hardModeText.activeSelf);
+        Assert.True(p.goButton.interactable && p.hardModeText.activeSelf && p.warningImage.gameObject.activeSelf);
         Assert.Equal("STAGE 1-2", Label(p.goButton));
         Assert.False(p.arenaInfo.activeSelf);
 
