@@ -454,4 +454,124 @@ public class StageTests : Fresh
         Assert.False(settings.supportReward.gameObject.activeSelf || settings.slotReward.gameObject.activeSelf);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J18_ABombCarrierBlowsUpOnTheSquadAndTakesItsNeighboursDamage()
+    {
+        StageScene.Boot();
+        Squad("Handgun", "Handgun");
+        GameObject bomber = Resources.Load<GameObject>("Enemies/EnemyDeadMan");
+        var bomb = bomber.AddComponent<Bomb>();
+        bomb.ammoDamage = 40f;
+        bomb.fx1 = Prefabs.Child(bomber, "Fuse");
+        bomb.fx2 = Prefabs.Child(bomber, "Light");
+        StageScene.Load(3);
+        StageScene.StartStage();
+        Host.Run(0.5f);
+        MobController mob = StageScene.Player().mobs[0].GetComponent<MobController>();
+
+        EnemyController carrier = EnemyAt("EnemyDeadMan", mob.transform.position + Vector3.back * 0.5f);
+        Host.Run(0.1f);
+        Assert.True(carrier._dead);
+        Assert.Equal(CharacterController.States.DeadExplosion, carrier.state);
+        Assert.False(carrier.GetComponent<Bomb>().bombOn || carrier.GetComponent<Bomb>().fx1.activeSelf);
+        Assert.Equal(10f, mob.GetComponent<MobHealth>().sliderHealth.value);
+
+        EnemyController second = EnemyAt("EnemyDeadMan", new Vector3(40, 0, 40));
+        Host.Frame();
+        second.TakeDamage(100f, false);
+        Assert.True(second.GetComponent<Bomb>().bombOn);
+        Host.Run(1.1f);
+        Assert.False(second.GetComponent<Bomb>().bombOn);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J18_TheC4PackBlowsUpEnemiesAroundItAndAMineHurtsWhoeverIsNear()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        StageScene.Load(3);
+        StageScene.StartStage();
+        Vector3 ahead = StageScene.Player().transform.position + new Vector3(0, 0, 5);
+
+        var pack = new GameObject("C4");
+        pack.transform.position = ahead;
+        pack.AddComponent<BoxCollider>().isTrigger = true;
+        pack.AddComponent<MeshRenderer>();
+        var c4 = pack.AddComponent<C4Explosion>();
+        c4.icon = Prefabs.Child(pack, "Icon");
+        GameObject charge = Prefabs.Child(pack, "Charge");
+        charge.transform.localPosition = new Vector3(10, 0, 0);
+        charge.AddComponent<AudioSource>();
+        charge.AddComponent<C4Ammo>().ammoDamage = 100f;
+        c4.explosions = new[] { charge };
+        c4.c4Ammo = new C4Ammo[1];
+        EnemyController enemy = EnemyAt("Enemy", ahead + new Vector3(15, 0, 0));
+
+        Host.Run(1.5f);
+        Assert.True(enemy._dead);
+        Assert.False(c4.icon.activeSelf || pack.GetComponent<BoxCollider>().enabled);
+        Host.Run(4f);
+        Assert.True(pack == null);
+
+        var mine = new GameObject("Mine");
+        mine.transform.position = StageScene.Player().transform.position + new Vector3(0, 0, 6);
+        mine.AddComponent<BoxCollider>().size = new Vector3(6, 2, 6);
+        mine.GetComponent<BoxCollider>().isTrigger = true;
+        var mina = mine.AddComponent<MinaON>();
+        mina.minaMesh = Prefabs.Child(mine, "Mesh");
+        mina.minaMesh.AddComponent<MeshRenderer>().enabled = false;
+        mina.lamp = Prefabs.Child(mine, "Lamp", false);
+        mina.explosionSound = mine.AddComponent<AudioSource>();
+        mina.ammoDamage = 30f;
+        GameObject fuse = Prefabs.Child(mine, "Fuse");
+        fuse.AddComponent<BoxCollider>().isTrigger = true;
+        fuse.AddComponent<MinaAmmo>().parent = mine;
+
+        Host.Run(0.7f);
+        Assert.True(mina.lamp.activeSelf && mina.minaMesh.GetComponent<MeshRenderer>().enabled);
+        Host.Run(0.5f);
+        Assert.False(fuse.activeSelf || mina.lamp.activeSelf);
+        Assert.Equal(70f, StageScene.Player().GetComponent<MobHealth>().sliderHealth.value);
+        Host.Run(1f);
+        Assert.False(mine.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J23_TheCameraFollowsThePlayerInTheChosenViewAndTurnsToCloseCombatForAKnifeKill()
+    {
+        StageScene.Boot();
+        Squad("Handgun");
+        GameManager.cameraOrto = false;
+        GameObject itemAsset = Host.NewAsset("Item");
+        var item = itemAsset.AddComponent<ItemController>();
+        item.parentImage = Prefabs.Child(itemAsset, "Icon");
+        item.icon = Prefabs.Add<Image>(item.parentImage, "Image");
+        item.icon.gameObject.AddComponent<Animator>();
+        StageScene.Load(3);
+        StageScene.StartStage();
+        Camera camera = Camera.main;
+        CameraController follow = camera.GetComponent<CameraController>();
+        PlayerController player = StageScene.Player();
+        Assert.False(camera.orthographic);
+        Assert.Equal(30f, camera.fieldOfView);
+        Assert.Same(player.transform, follow.target);
+
+        Host.Run(3f);
+        Assert.True(Vector3.Distance(camera.transform.position, player.transform.position + follow.offset) < 3f);
+
+        GameObject icon = Object.Instantiate(itemAsset, new Vector3(50, 0, 0), Quaternion.identity).GetComponent<ItemController>().parentImage;
+        EnemyController enemy = EnemyAt("Enemy", player.transform.position + new Vector3(0, 0, 0.8f));
+        Host.Frame();
+        Assert.True(enemy._dead && enemy.state == CharacterController.States.DeadKnifeAttack);
+        Assert.Equal(1, GameManager.achivments.killsKnife);
+        Assert.True(follow.closeCombatCamera.activeSelf);
+        Assert.False(icon.activeSelf);
+        Host.Run(1.1f);
+        Assert.False(follow.closeCombatCamera.activeSelf);
+        Assert.True(icon.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
 }
