@@ -1,0 +1,167 @@
+using System;
+using StandIn;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+/// <summary>
+/// The rules the combat and squad jobs rest on: targeting, armor, pools and grenades, turning by
+/// swipe, the chain closing up, enemies walking around walls, and named events.
+/// </summary>
+public class FighterRulesTests : Fresh
+{
+    static T[] All<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(T)) as T[];
+    }
+
+    static EnemyController Enemy(string name, Vector3 position)
+    {
+        GameObject enemy = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Enemies/" + name), position, Quaternion.identity);
+        return enemy.GetComponent<EnemyController>();
+    }
+
+    static PlayerController Stage(bool armor = false, params string[] squad)
+    {
+        StageScene.Boot();
+        GameManager.trooperInSlot["Slot0"] = "Handgun";
+        for (int i = 0; i < squad.Length; i++) GameManager.trooperInSlot["Slot" + (i + 1)] = squad[i];
+        GameManager.armor = armor;
+        StageScene.Load(3);
+        StageScene.StartStage();
+        return StageScene.Player();
+    }
+
+    [Fact]
+    public void TheNearestLivingEnemyInViewIsTargetedAndArmorTakesHitsFirst()
+    {
+        PlayerController player = Stage(armor: true);
+        Enemy("Enemy", new Vector3(0, 0, -5));
+        EnemyController dead = Enemy("Enemy", new Vector3(-2, 0, 4));
+        Enemy("Enemy", new Vector3(0, 0, 10));
+        EnemyController nearest = Enemy("Enemy", new Vector3(6, 0, 6));
+        Host.Frame();
+        dead.TakeDamage(100f, false);
+        Host.Frame();
+        Vector3 aim = nearest.transform.position - player.transform.position;
+        aim.y = 0;
+        Assert.True(Vector3.Angle(player.transform.forward, aim) < 1f);
+
+        Assert.Equal(100f, player.armor);
+        player.TakeDamage(30f, false);
+        Assert.Equal(70f, player.armor);
+        Assert.Equal(100f, player.GetComponent<MobHealth>().sliderHealth.value);
+        player.TakeDamage(90f, false);
+        Assert.Equal(80f, player.GetComponent<MobHealth>().sliderHealth.value);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void PoolsAreMadeOncePerPrefabAndAGrenadeIsThrownAtTheTargetAndBlowsUpAroundIt()
+    {
+        GameObject grenade = StageScene.Bullet<Grenade>(StageScene.Layer("MobBullets"));
+        grenade.GetComponent<Grenade>().ammoSpeed = 8f;
+        grenade.GetComponent<Rigidbody>().useGravity = true;
+        grenade.GetComponent<Grenade>().ammoDamage = 500f;
+        Host.PutResource("Ammos/Grenade", grenade);
+        PlayerController player = Stage(false, "Grenade", "Handgun");
+        Host.Run(0.2f);
+        Assert.Equal(50, Count("PistolBullet(Clone)"));
+
+        EnemyController enemy = Enemy("Enemy", player.transform.position + new Vector3(-3, 0, 8));
+        enemy.startHealth = 200f;
+        Host.Run(0.4f);
+        Grenade thrown = Assert.Single(All<Grenade>());
+        Assert.True(thrown.GetComponent<Rigidbody>().velocity.y > 0f);
+        Host.Run(2f);
+        Assert.True(enemy._dead);
+        Assert.Equal(CharacterController.States.DeadExplosion, enemy.state);
+        Assert.Empty(Host.Errors);
+    }
+
+    static int Count(string name)
+    {
+        int n = 0;
+        foreach (GameObject go in Host.SceneObjects)
+            if (go.name == name) n++;
+        return n;
+    }
+
+    [Fact]
+    public void ASidewaysSwipeTurnsThePlayerOnlyInSwipeControlAndADeadMobLeavesTheChain()
+    {
+        PlayerController player = Stage(false, "Handgun", "Handgun", "Handgun");
+        Host.Run(0.3f);
+        GameObject[] chain = player.mobs.ToArray();
+
+        Swipe(new Vector3(300, 420, 0));
+        Assert.Equal(Vector3.forward, player.direction);
+        Swipe(new Vector3(300, 110, 0));
+        Assert.Equal(Vector3.right, player.direction);
+        GameManager.control = GameManager.GameControl.PadLeft;
+        Swipe(new Vector3(-100, 110, 0));
+        Assert.Equal(Vector3.right, player.direction);
+
+        MobController middle = chain[1].GetComponent<MobController>();
+        middle.TakeDamage(100f, false);
+        Host.Frame();
+        Assert.Equal(new[] { chain[0], chain[2] }, player.mobs);
+        MobController last = chain[2].GetComponent<MobController>();
+        Assert.Same(chain[0], last.prevMob);
+        Assert.Equal(1, last.indexMob);
+        Host.Run(2.1f);
+        Assert.True(middle == null);
+        Assert.Empty(Host.Errors);
+    }
+
+    static void Swipe(Vector3 end)
+    {
+        Host.SetMousePosition(new Vector3(100, 100, 0));
+        Host.SetMouseButton(0, true);
+        Host.Frame();
+        Host.SetMousePosition(end);
+        Host.SetMouseButton(0, false);
+        Host.Frame();
+    }
+
+    [Fact]
+    public void AnActiveEnemyWalksAndTurnsAwayFromAWallWhileAStaticOneStays()
+    {
+        Stage();
+        var wall = new GameObject("Wall");
+        wall.layer = StageScene.Layer("Environment");
+        wall.transform.position = new Vector3(-50, 1, 8);
+        wall.AddComponent<BoxCollider>().size = new Vector3(10, 3, 1);
+        EnemyController walker = Enemy("Enemy", new Vector3(-50, 0, 0));
+        walker._active = true;
+        walker.angleRotation = walker.startAngle();
+        EnemyController guard = Enemy("EnemySniper", new Vector3(-80, 0, 0));
+        guard._active = true;
+
+        Host.Run(5f);
+        Vector3 moved = walker.transform.position;
+        Assert.True(moved.z > 2f && moved.z < 7.5f && Math.Abs(moved.x + 50f) > 1f);
+        Assert.Equal(new Vector3(-80, 0, 0), guard.transform.position);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void NamedEventsReachTheirListenersUntilRemovedAndIgnoreAGoneManager()
+    {
+        StageScene.Boot();
+        int calls = 0;
+        UnityAction listener = () => calls++;
+        EventManager.StartListening("CloseCombatCameraEnable", listener);
+        EventManager.TriggerEvent("CloseCombatCameraEnable");
+        EventManager.TriggerEvent("CloseCombatCameraDisable");
+        EventManager.StopListening("CloseCombatCameraEnable", listener);
+        EventManager.TriggerEvent("CloseCombatCameraEnable");
+        Assert.Equal(1, calls);
+
+        UnityEngine.Object.Destroy(EventManager.instance.gameObject);
+        Host.Frame();
+        EventManager.StopListening("CloseCombatCameraEnable", listener);
+        EventManager.TriggerEvent("CloseCombatCameraEnable");
+        Assert.Equal(1, calls);
+    }
+}
