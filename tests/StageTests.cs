@@ -71,6 +71,8 @@ public class StageTests : Fresh
         Assert.Single(GameObject.FindGameObjectsWithTag("Support"));
 
         StageScene.StartStage();
+        Assert.True(UIcontrol.instance.supportButton.activeSelf);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Support"));
         MobController[] prisoners = System.Array.FindAll(All<MobController>(), m => m.state == CharacterController.States.PrisonerIdle);
         Assert.Equal(2, prisoners.Length);
         Assert.Single(prisoners, m => m.GetComponent<WeaponController>().currentWeapon == WeaponController.Weapons.Bazooka);
