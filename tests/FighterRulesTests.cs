@@ -10,22 +10,10 @@ using Xunit;
 /// </summary>
 public class FighterRulesTests : Fresh
 {
-    static T[] All<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectsOfType(typeof(T)) as T[];
-    }
-
-    static EnemyController Enemy(string name, Vector3 position)
-    {
-        GameObject enemy = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Enemies/" + name), position, Quaternion.identity);
-        return enemy.GetComponent<EnemyController>();
-    }
-
     static PlayerController Stage(bool armor = false, params string[] squad)
     {
         StageScene.Boot();
-        GameManager.trooperInSlot["Slot0"] = "Handgun";
-        for (int i = 0; i < squad.Length; i++) GameManager.trooperInSlot["Slot" + (i + 1)] = squad[i];
+        StageScene.Squad(squad);
         GameManager.armor = armor;
         StageScene.Load(3);
         StageScene.StartStage();
@@ -35,11 +23,11 @@ public class FighterRulesTests : Fresh
     [Fact]
     public void TheNearestLivingEnemyInViewIsTargetedAndArmorTakesHitsFirst()
     {
-        PlayerController player = Stage(armor: true);
-        Enemy("Enemy", new Vector3(0, 0, -5));
-        EnemyController dead = Enemy("Enemy", new Vector3(-2, 0, 4));
-        Enemy("Enemy", new Vector3(0, 0, 10));
-        EnemyController nearest = Enemy("Enemy", new Vector3(6, 0, 6));
+        PlayerController player = Stage(true, "Handgun");
+        StageScene.EnemyAt("Enemy", new Vector3(0, 0, -5));
+        EnemyController dead = StageScene.EnemyAt("Enemy", new Vector3(-2, 0, 4));
+        StageScene.EnemyAt("Enemy", new Vector3(0, 0, 10));
+        EnemyController nearest = StageScene.EnemyAt("Enemy", new Vector3(6, 0, 6));
         Host.Frame();
         dead.TakeDamage(100f, false);
         Host.Frame();
@@ -64,14 +52,14 @@ public class FighterRulesTests : Fresh
         grenade.GetComponent<Rigidbody>().useGravity = true;
         grenade.GetComponent<Grenade>().ammoDamage = 500f;
         Host.PutResource("Ammos/Grenade", grenade);
-        PlayerController player = Stage(false, "Grenade", "Handgun");
+        PlayerController player = Stage(false, "Handgun", "Grenade", "Handgun");
         Host.Run(0.2f);
         Assert.Equal(50, Count("PistolBullet(Clone)"));
 
-        EnemyController enemy = Enemy("Enemy", player.transform.position + new Vector3(-3, 0, 8));
+        EnemyController enemy = StageScene.EnemyAt("Enemy", player.transform.position + new Vector3(-3, 0, 8));
         enemy.startHealth = 200f;
         Host.Run(0.4f);
-        Grenade thrown = Assert.Single(All<Grenade>());
+        Grenade thrown = Assert.Single(StageScene.All<Grenade>());
         Assert.True(thrown.GetComponent<Rigidbody>().velocity.y > 0f);
         Host.Run(2f);
         Assert.True(enemy._dead);
@@ -90,7 +78,7 @@ public class FighterRulesTests : Fresh
     [Fact]
     public void ASidewaysSwipeTurnsThePlayerOnlyInSwipeControlAndADeadMobLeavesTheChain()
     {
-        PlayerController player = Stage(false, "Handgun", "Handgun", "Handgun");
+        PlayerController player = Stage(false, "Handgun", "Handgun", "Handgun", "Handgun");
         Host.Run(0.3f);
         GameObject[] chain = player.mobs.ToArray();
 
@@ -127,15 +115,15 @@ public class FighterRulesTests : Fresh
     [Fact]
     public void AnActiveEnemyWalksAndTurnsAwayFromAWallWhileAStaticOneStays()
     {
-        Stage();
+        Stage(false, "Handgun");
         var wall = new GameObject("Wall");
         wall.layer = StageScene.Layer("Environment");
         wall.transform.position = new Vector3(-50, 1, 8);
         wall.AddComponent<BoxCollider>().size = new Vector3(10, 3, 1);
-        EnemyController walker = Enemy("Enemy", new Vector3(-50, 0, 0));
+        EnemyController walker = StageScene.EnemyAt("Enemy", new Vector3(-50, 0, 0));
         walker._active = true;
         walker.angleRotation = walker.startAngle();
-        EnemyController guard = Enemy("EnemySniper", new Vector3(-80, 0, 0));
+        EnemyController guard = StageScene.EnemyAt("EnemySniper", new Vector3(-80, 0, 0));
         guard._active = true;
 
         Host.Run(5f);

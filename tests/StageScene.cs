@@ -44,6 +44,29 @@ public static class StageScene
         Host.Frame();
     }
 
+    public static T[] All<T>() where T : Object
+    {
+        return Object.FindObjectsOfType(typeof(T)) as T[];
+    }
+
+    /// <summary>
+    /// The squad's weapons by slot, Slot0 being the player's.
+    /// </summary>
+    public static void Squad(params string[] troopers)
+    {
+        for (int i = 0; i < troopers.Length; i++) GameManager.trooperInSlot["Slot" + i] = troopers[i];
+    }
+
+    /// <summary>
+    /// An enemy put into the stage and counted as a spawner counts it.
+    /// </summary>
+    public static EnemyController EnemyAt(string name, Vector3 position)
+    {
+        GameObject enemy = Object.Instantiate(Resources.Load<GameObject>("Enemies/" + name), position, Quaternion.identity);
+        SpawnManager.currentCountEnemies++;
+        return enemy.GetComponent<EnemyController>();
+    }
+
     public static PlayerController Player()
     {
         return GameObject.FindWithTag("Player").GetComponent<PlayerController>();

@@ -45,66 +45,49 @@ public class StageTests : Fresh
         Assert.Empty(Host.Errors);
     }
 
-    static T[] All<T>() where T : Object
-    {
-        return Object.FindObjectsOfType(typeof(T)) as T[];
-    }
-
-    static void Squad(params string[] troopers)
-    {
-        for (int i = 0; i < troopers.Length; i++) GameManager.trooperInSlot["Slot" + i] = troopers[i];
-    }
-
     [Fact]
     public void J10_SpawningPlacesTheSquadPrisonersStaticEnemiesAndTimedSpawnsUnderTheCap()
     {
         StageScene.Boot(prisoners: 2, statics: 1);
-        Squad("Handgun", "Shotgun");
+        StageScene.Squad("Handgun", "Shotgun");
         GameManager.unlockedTypes.Add("Bazooka");
         GameManager.armor = GameManager.support = true;
 
         StageScene.Load(3);
-        Assert.Single(All<HelicopterLanding>());
+        Assert.Single(StageScene.All<HelicopterLanding>());
         Assert.Equal(WeaponController.Weapons.Pistol, StageScene.Player().GetComponent<WeaponController>().currentWeapon);
-        Assert.Equal(WeaponController.Weapons.Shotgun, Assert.Single(All<MobController>()).GetComponent<WeaponController>().currentWeapon);
+        Assert.Equal(WeaponController.Weapons.Shotgun, Assert.Single(StageScene.All<MobController>()).GetComponent<WeaponController>().currentWeapon);
         Assert.Single(GameObject.FindGameObjectsWithTag("Armor"));
         Assert.Single(GameObject.FindGameObjectsWithTag("Support"));
 
         StageScene.StartStage();
         Assert.True(UIcontrol.instance.supportButton.activeSelf);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Support"));
-        MobController[] prisoners = System.Array.FindAll(All<MobController>(), m => m.state == CharacterController.States.PrisonerIdle);
+        MobController[] prisoners = System.Array.FindAll(StageScene.All<MobController>(), m => m.state == CharacterController.States.PrisonerIdle);
         Assert.Equal(2, prisoners.Length);
         Assert.Single(prisoners, m => m.GetComponent<WeaponController>().currentWeapon == WeaponController.Weapons.Bazooka);
-        EnemyController guard = Assert.Single(All<EnemyController>());
+        EnemyController guard = Assert.Single(StageScene.All<EnemyController>());
         Assert.False(guard._active);
 
         SpawnManager.currentCountEnemies = 4;
         Host.Run(3.1f);
         Assert.Equal(5, SpawnManager.currentCountEnemies);
-        Assert.Single(All<EnemyController>(), e => e._active);
+        Assert.Single(StageScene.All<EnemyController>(), e => e._active);
         Host.Run(3f);
-        Assert.Equal(2, All<EnemyController>().Length);
+        Assert.Equal(2, StageScene.All<EnemyController>().Length);
         Host.Run(4f);
-        Assert.Empty(All<HelicopterLanding>());
+        Assert.Empty(StageScene.All<HelicopterLanding>());
         Assert.Empty(Host.Errors);
-    }
-
-    static EnemyController EnemyAt(string name, Vector3 position)
-    {
-        GameObject enemy = Object.Instantiate(Resources.Load<GameObject>("Enemies/" + name), position, Quaternion.identity);
-        SpawnManager.currentCountEnemies++;
-        return enemy.GetComponent<EnemyController>();
     }
 
     [Fact]
     public void J11_TheSquadShootsAnEnemyInRangeDeadWithItsKillCountedAndItsLootPickedUp()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         StageScene.Load(3);
         StageScene.StartStage();
-        EnemyController enemy = EnemyAt("EnemyCommander", new Vector3(0, 0, 10));
+        EnemyController enemy = StageScene.EnemyAt("EnemyCommander", new Vector3(0, 0, 10));
         int target = GameManager.enemiesOnStage;
 
         Host.Run(2f);
@@ -127,7 +110,7 @@ public class StageTests : Fresh
     public void J12_PrisonersJoinOnTouchFollowTheTurnsAndTheMedicHeals()
     {
         StageScene.Boot(prisoners: 1);
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         StageScene.Load(3);
         GameObject medic = Object.Instantiate(Resources.Load<GameObject>("Mobs/Medic"), new Vector3(0, 0, 20), Quaternion.identity);
         MobController medicMob = medic.GetComponent<MobController>();
@@ -135,7 +118,7 @@ public class StageTests : Fresh
         medicMob.CurrentState();
         StageScene.StartStage();
         PlayerController player = StageScene.Player();
-        MobController prisoner = System.Array.Find(All<MobController>(), m => m.state == CharacterController.States.PrisonerIdle && m != medicMob);
+        MobController prisoner = System.Array.Find(StageScene.All<MobController>(), m => m.state == CharacterController.States.PrisonerIdle && m != medicMob);
         Assert.True(prisoner.GetComponent<MarkerPrison>().parentImage.activeSelf);
 
         Host.Run(5f);
@@ -168,14 +151,14 @@ public class StageTests : Fresh
     public void J13_TheKillTargetEndsTheStageWithRewardsSavedTheTallyAndTheUpgradeScene()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         TutorialManager.tutorial.Add("Swipe");
         GameManager.currentTokens = 10;
         StageScene.Load(2);
         StageScene.StartStage();
         GameManager.enemiesOnStage = 1;
         GameManager.currentTokensOnStage = 7;
-        EnemyAt("Enemy", new Vector3(0, 0, 10));
+        StageScene.EnemyAt("Enemy", new Vector3(0, 0, 10));
 
         Host.Run(2f);
         Assert.True(GameManager.end);
@@ -207,15 +190,15 @@ public class StageTests : Fresh
     public void J13_OnABossStageTheKillTargetBringsTheBossWhoseDeathEndsTheStage()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         StageScene.Load(6);
         StageScene.StartStage();
         GameManager.enemiesOnStage = 1;
-        EnemyController last = EnemyAt("Enemy", new Vector3(0, 0, 40));
+        EnemyController last = StageScene.EnemyAt("Enemy", new Vector3(0, 0, 40));
         Host.Frame();
         last.TakeDamage(100f, false);
 
-        EnemyController boss = System.Array.Find(All<EnemyController>(), e => e.isBoss);
+        EnemyController boss = System.Array.Find(StageScene.All<EnemyController>(), e => e.isBoss);
         UIcontrol ui = UIcontrol.instance;
         Assert.False(GameManager.end);
         Assert.Equal(new Vector3(0, 0, 80), boss.transform.position);
@@ -239,7 +222,7 @@ public class StageTests : Fresh
     public void J14_ThePlayersDeathShowsTheGameOverPanelWhereTokensBuyAContinue()
     {
         StageScene.Boot();
-        Squad("Handgun", "Handgun");
+        StageScene.Squad("Handgun", "Handgun");
         GameManager.currentTokens = 100;
         StageScene.Load(3);
         StageScene.StartStage();
@@ -270,7 +253,7 @@ public class StageTests : Fresh
     public void J14_ContinuesRunOutAndChapterStartsOfferOnlyARestart()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         GameManager.currentTokens = 50;
         StageScene.Load(3);
         GameOverPanel panel = UIcontrol.instance.gameOverPanel.GetComponent<GameOverPanel>();
@@ -300,7 +283,7 @@ public class StageTests : Fresh
     public void J15_TheSupportPanelPausesAndSendsATrooperByHelicopterAndTheOtherSupports()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         foreach (string support in new[] { "Trooper", "PickUpTokens", "Helicopter" }) GameManager.updateSupport[support] = "succes";
         GameManager.updateSupport["Medic"] = "unlocked";
         GameManager.achivments.support = 8;
@@ -317,11 +300,11 @@ public class StageTests : Fresh
         panel.Trooper();
         Assert.Equal(1f, Time.timeScale);
         Assert.False(ui.SupportPanel.activeSelf);
-        HelicopterSupport helicopter = Assert.Single(All<HelicopterSupport>());
+        HelicopterSupport helicopter = Assert.Single(StageScene.All<HelicopterSupport>());
         Assert.Equal(drop + Vector3.up * 50, helicopter.transform.position);
 
         Host.Run(4f);
-        MobController trooper = Assert.Single(All<MobController>());
+        MobController trooper = Assert.Single(StageScene.All<MobController>());
         Assert.Equal(CharacterController.States.Idle, trooper.state);
         Assert.True(trooper.transform.position.y <= 0.02f && !trooper._active);
         Assert.True(trooper.GetComponent<MarkerPrison>().parentImage.activeSelf);
@@ -340,7 +323,7 @@ public class StageTests : Fresh
         Assert.True(helicopterUsed);
         Assert.Equal(11, DataManager.gameData.support);
         Host.Run(8f);
-        Assert.Empty(All<HelicopterSupport>());
+        Assert.Empty(StageScene.All<HelicopterSupport>());
         Assert.Empty(Host.Errors);
     }
 
@@ -353,7 +336,7 @@ public class StageTests : Fresh
     public void J16_ArenaWavesRaiseTheSpawnsBringVehiclesAndTheEndPanelGrantsRewards()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         GameManager.gameMode = GameManager.GameMode.ArenaMode;
         StageScene.Load(20);
         StageScene.StartStage();
@@ -365,7 +348,7 @@ public class StageTests : Fresh
 
         Host.Run(10f);
         Assert.False(ui.waveText.gameObject.activeSelf);
-        EnemyController[] enemies = All<EnemyController>();
+        EnemyController[] enemies = StageScene.All<EnemyController>();
         Assert.Equal(3, enemies.Length);
         Assert.All(enemies, e => Assert.Equal("EnemyAssault(Clone)", e.name));
         foreach (EnemyController enemy in enemies) enemy.TakeDamage(1000f, false);
@@ -375,9 +358,9 @@ public class StageTests : Fresh
         Host.Run(50.1f);
         Assert.Equal(6, GameManager.arena.currentWave);
         Assert.Equal(cap + 1, GameManager.levelMass.maxCountEnemies);
-        Assert.Empty(All<VehicleController>());
+        Assert.Empty(StageScene.All<VehicleController>());
         Host.Run(34f);
-        VehicleController vehicle = Assert.Single(All<VehicleController>());
+        VehicleController vehicle = Assert.Single(StageScene.All<VehicleController>());
         Assert.True(vehicle._active && vehicle.name == "VehicleEnemy(Clone)");
 
         GameManager.currentScoresOnStage = 160;
@@ -402,14 +385,14 @@ public class StageTests : Fresh
     public void J17_VehiclesDriveTurnAwayFromWallsShootCrushAndDieWithEffects()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         StageScene.Load(3);
         StageScene.StartStage();
         var wall = new GameObject("Wall");
         wall.layer = StageScene.Layer("Environment");
         wall.transform.position = new Vector3(60, 1, 10);
         wall.AddComponent<BoxCollider>().size = new Vector3(10, 3, 1);
-        EnemyController crushed = EnemyAt("Enemy", new Vector3(60, 0, 3));
+        EnemyController crushed = StageScene.EnemyAt("Enemy", new Vector3(60, 0, 3));
         MobController target = Spawned("Mobs/Mob", new Vector3(50, 0, 0)).GetComponent<MobController>();
         VehicleController vehicle = Spawned("EnemyVehicles/VehicleEnemy", new Vector3(60, 0, 0)).GetComponent<VehicleController>();
         vehicle._active = true;
@@ -435,7 +418,7 @@ public class StageTests : Fresh
     public void J19_ThePausePanelShowsTheStageTokensKillsAndTheRewardPreview()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         GameManager.currentTokens = 40;
         GameManager.currentScores = 12;
         StageScene.Load(7);
@@ -461,7 +444,7 @@ public class StageTests : Fresh
     public void J18_ABombCarrierBlowsUpOnTheSquadAndTakesItsNeighboursDamage()
     {
         StageScene.Boot();
-        Squad("Handgun", "Handgun");
+        StageScene.Squad("Handgun", "Handgun");
         GameObject bomber = Resources.Load<GameObject>("Enemies/EnemyDeadMan");
         var bomb = bomber.AddComponent<Bomb>();
         bomb.ammoDamage = 40f;
@@ -472,14 +455,14 @@ public class StageTests : Fresh
         Host.Run(0.5f);
         MobController mob = StageScene.Player().mobs[0].GetComponent<MobController>();
 
-        EnemyController carrier = EnemyAt("EnemyDeadMan", mob.transform.position + Vector3.back * 0.5f);
+        EnemyController carrier = StageScene.EnemyAt("EnemyDeadMan", mob.transform.position + Vector3.back * 0.5f);
         Host.Run(0.1f);
         Assert.True(carrier._dead);
         Assert.Equal(CharacterController.States.DeadExplosion, carrier.state);
         Assert.False(carrier.GetComponent<Bomb>().bombOn || carrier.GetComponent<Bomb>().fx1.activeSelf);
         Assert.Equal(10f, mob.GetComponent<MobHealth>().sliderHealth.value);
 
-        EnemyController second = EnemyAt("EnemyDeadMan", new Vector3(40, 0, 40));
+        EnemyController second = StageScene.EnemyAt("EnemyDeadMan", new Vector3(40, 0, 40));
         Host.Frame();
         second.TakeDamage(100f, false);
         Assert.True(second.GetComponent<Bomb>().bombOn);
@@ -492,7 +475,7 @@ public class StageTests : Fresh
     public void J18_TheC4PackBlowsUpEnemiesAroundItAndAMineHurtsWhoeverIsNear()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         StageScene.Load(3);
         StageScene.StartStage();
         Vector3 ahead = StageScene.Player().transform.position + new Vector3(0, 0, 5);
@@ -509,7 +492,7 @@ public class StageTests : Fresh
         charge.AddComponent<C4Ammo>().ammoDamage = 100f;
         c4.explosions = new[] { charge };
         c4.c4Ammo = new C4Ammo[1];
-        EnemyController enemy = EnemyAt("Enemy", ahead + new Vector3(15, 0, 0));
+        EnemyController enemy = StageScene.EnemyAt("Enemy", ahead + new Vector3(15, 0, 0));
 
         Host.Run(1.5f);
         Assert.True(enemy._dead);
@@ -545,7 +528,7 @@ public class StageTests : Fresh
     public void J23_TheCameraFollowsThePlayerInTheChosenViewAndTurnsToCloseCombatForAKnifeKill()
     {
         StageScene.Boot();
-        Squad("Handgun");
+        StageScene.Squad("Handgun");
         GameManager.cameraOrto = false;
         GameObject itemAsset = Host.NewAsset("Item");
         var item = itemAsset.AddComponent<ItemController>();
@@ -565,7 +548,7 @@ public class StageTests : Fresh
         Assert.True(Vector3.Distance(camera.transform.position, player.transform.position + follow.offset) < 3f);
 
         GameObject icon = Object.Instantiate(itemAsset, new Vector3(50, 0, 0), Quaternion.identity).GetComponent<ItemController>().parentImage;
-        EnemyController enemy = EnemyAt("Enemy", player.transform.position + new Vector3(0, 0, 0.8f));
+        EnemyController enemy = StageScene.EnemyAt("Enemy", player.transform.position + new Vector3(0, 0, 0.8f));
         Host.Frame();
         Assert.True(enemy._dead && enemy.state == CharacterController.States.DeadKnifeAttack);
         Assert.Equal(1, GameManager.achivments.killsKnife);
