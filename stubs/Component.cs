@@ -44,8 +44,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -56,8 +54,6 @@ namespace UnityEngine
         [NonSerialized] internal int m_Order;
 
         public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
-
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 

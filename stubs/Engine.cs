@@ -55,7 +55,6 @@ namespace UnityEngine
         internal static bool s_Holding;
 
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         internal static int s_Frame;
         internal static float s_DeltaTime;
         internal static float s_UnscaledDeltaTime;
@@ -72,9 +71,7 @@ namespace UnityEngine
         internal static Dictionary<string, Object> s_Resources = new Dictionary<string, Object>();
         internal static Dictionary<string, Object> s_Placeholders = new Dictionary<string, Object>();
 
-        internal static List<string> s_Log = new List<string>();
         internal static List<string> s_Errors = new List<string>();
-        internal static bool s_Echo;
         internal static bool s_QuitRequested;
 
         internal static void Reset()
@@ -87,7 +84,7 @@ namespace UnityEngine
             s_Invokes = new List<InvokeEntry>();
             s_Destroys = new List<PendingDestroy>();
             s_Holding = false;
-            s_Time = s_UnscaledTime = 0;
+            s_Time = 0;
             s_Frame = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_FixedDeltaTime = 0.02f;
@@ -100,7 +97,6 @@ namespace UnityEngine
             s_SceneLoadedOnce = false;
             s_Resources = new Dictionary<string, Object>();
             s_Placeholders = new Dictionary<string, Object>();
-            s_Log = new List<string>();
             s_Errors = new List<string>();
             s_QuitRequested = false;
         }
@@ -109,15 +105,12 @@ namespace UnityEngine
 
         internal static void Log(string message)
         {
-            s_Log.Add(message);
-            if (s_Echo) Console.WriteLine(message);
+            Console.WriteLine(message);
         }
 
         internal static void LogError(string message)
         {
             s_Errors.Add(message);
-            s_Log.Add(message);
-            if (s_Echo) Console.Error.WriteLine(message);
         }
 
         // ---- objects ----
@@ -575,7 +568,6 @@ namespace UnityEngine
             s_UnscaledDeltaTime = dt;
             s_DeltaTime = dt * s_TimeScale;
             s_Time += s_DeltaTime;
-            s_UnscaledTime += dt;
 
             RunStarts();
 

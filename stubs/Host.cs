@@ -71,18 +71,10 @@ namespace StandIn
             set { Application.s_PersistentDataPath = value; }
         }
 
-        public static bool Echo
-        {
-            get { return Engine.s_Echo; }
-            set { Engine.s_Echo = value; }
-        }
-
         public static bool QuitRequested { get { return Engine.s_QuitRequested; } }
 
         // Errors the player would print: exceptions thrown by messages, coroutines and Invoke calls.
         public static IReadOnlyList<string> Errors { get { return Engine.s_Errors; } }
-
-        public static IReadOnlyList<string> Log { get { return Engine.s_Log; } }
 
         public static int SteamCallbackRuns { get { return Steamworks.SteamAPI.s_CallbackRuns; } }
 

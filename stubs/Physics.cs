@@ -164,8 +164,6 @@ namespace UnityEngine
             else s_Ignored.Remove(LayerKey(layer1, layer2));
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignored.Contains(LayerKey(layer1, layer2)); }
-
         static bool InMask(Collider c, int mask) { return (mask & (1 << c.gameObject.layer)) != 0; }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
@@ -272,14 +270,10 @@ namespace UnityEngine
 
         static void Send(KeyValuePair<Collider, Collider> pair, string message)
         {
-            if (pair.Key.IsLive && pair.Value.IsLive || message == "OnTriggerExit")
-            {
-                Engine.SendToGameObject(pair.Key.gameObject, message, pair.Value);
-            }
-            if (pair.Key.IsLive && pair.Value.IsLive || message == "OnTriggerExit")
-            {
-                Engine.SendToGameObject(pair.Value.gameObject, message, pair.Key);
-            }
+            // An entry reaches the second side only if the first side's message left both in play.
+            bool exit = message == "OnTriggerExit";
+            if (exit || pair.Key.IsLive && pair.Value.IsLive) Engine.SendToGameObject(pair.Key.gameObject, message, pair.Value);
+            if (exit || pair.Key.IsLive && pair.Value.IsLive) Engine.SendToGameObject(pair.Value.gameObject, message, pair.Key);
         }
     }
 }

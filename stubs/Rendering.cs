@@ -79,8 +79,6 @@ namespace UnityEngine
 
         public void SetFloat(int nameID, float value) { m_Floats[nameID] = value; }
 
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
-
         public float GetFloat(int nameID)
         {
             float v;
@@ -157,7 +155,5 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { m_Triggers.Add(name); }
-
-        public void ResetTrigger(string name) { m_Triggers.Remove(name); }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
         public static float deltaTime { get { return Engine.s_InFixedStep ? Engine.s_FixedDeltaTime : Engine.s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return Engine.s_UnscaledDeltaTime; } }
         public static float time { get { return (float)Engine.s_Time; } }
-        public static float unscaledTime { get { return (float)Engine.s_UnscaledTime; } }
-        public static int frameCount { get { return Engine.s_Frame; } }
 
         public static float fixedDeltaTime
         {
@@ -90,8 +88,6 @@ namespace UnityEngine
         internal static Vector3 s_MousePosition;
 
         public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key) && !s_KeysBefore.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !s_Keys.Contains(key) && s_KeysBefore.Contains(key); }
         public static bool GetMouseButton(int button) { return s_Buttons[button]; }
         public static bool GetMouseButtonDown(int button) { return s_Buttons[button] && !s_ButtonsBefore[button]; }
         public static bool GetMouseButtonUp(int button) { return !s_Buttons[button] && s_ButtonsBefore[button]; }
