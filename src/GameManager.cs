@@ -833,6 +833,8 @@ void OnLevelWasLoaded ()
     public void ClearData()
     {
         DataManager.ClearData();
+        Awake();
+        TutorialManager.tutorial = DataManager.gameData.tutorial;
     }
 
 }

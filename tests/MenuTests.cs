@@ -37,6 +37,7 @@ public class MenuTests : Fresh
         DataManager.gameData.tokens = 350;
         DataManager.gameData.finalStage = 5;
         GameManager.openedSlots.Add("STAGE 1-1");
+        DataManager.gameData.tutorial.Add("OldHint");
         DataManager.SaveData();
         Restart();
         MenuScene.Boot();
@@ -45,9 +46,14 @@ public class MenuTests : Fresh
         Assert.Equal(new[] { "STAGE 1-1" }, GameManager.openedSlots);
 
         GameManager.instance.ClearData();
-        Assert.False(File.Exists(SaveFile));
-        Assert.Equal(0, DataManager.gameData.tokens);
-        Assert.Empty(DataManager.gameData.openedSlots);
+        Assert.Equal((0, 2), (GameManager.currentTokens, GameManager.nextStage));
+        Assert.Empty(GameManager.openedSlots);
+        TutorialManager.instance.ImageOFF(new GameObject("NewHint"));
+        Restart();
+        MenuScene.Boot();
+        Assert.Equal((0, 2), (GameManager.currentTokens, GameManager.nextStage));
+        Assert.Empty(GameManager.openedSlots);
+        Assert.Equal(new[] { "NewHint" }, TutorialManager.tutorial);
         Assert.Empty(Host.Errors);
     }
 
