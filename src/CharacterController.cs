@@ -175,8 +175,8 @@ public class CharacterController : MonoBehaviour
     /// </summary>
     void EnemyKilled(bool boss)
     {
-        // A boss is not counted among the spawned enemies.
-        if (!boss) SpawnManager.currentCountEnemies--;
+        // Only enemies the spawner counted (active, not a boss, not a static guard) free a place.
+        if (!boss && _active) SpawnManager.currentCountEnemies--;
 
         GameManager.currentScoresOnStage++;
         GameManager.achivments.kills++;

@@ -64,6 +64,7 @@ public static class StageScene
     {
         GameObject enemy = Object.Instantiate(Resources.Load<GameObject>("Enemies/" + name), position, Quaternion.identity);
         SpawnManager.currentCountEnemies++;
+        enemy.GetComponent<EnemyController>()._active = true;
         return enemy.GetComponent<EnemyController>();
     }
 

@@ -70,11 +70,14 @@ public class StageTests : Fresh
         Assert.False(guard._active);
 
         SpawnManager.currentCountEnemies = 4;
+        guard.TakeDamage(1000f, true);
+        Assert.Equal(4, SpawnManager.currentCountEnemies);
         Host.Run(3.1f);
         Assert.Equal(5, SpawnManager.currentCountEnemies);
-        Assert.Single(StageScene.All<EnemyController>(), e => e._active);
+        Assert.Single(StageScene.All<EnemyController>(), e => e._active).TakeDamage(1000f, true);
+        Assert.Equal(4, SpawnManager.currentCountEnemies);
         Host.Run(3f);
-        Assert.Equal(2, StageScene.All<EnemyController>().Length);
+        Assert.Single(StageScene.All<EnemyController>(), e => !e._dead);
         Host.Run(4f);
         Assert.Empty(StageScene.All<HelicopterLanding>());
         Assert.Empty(Host.Errors);
