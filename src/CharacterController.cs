@@ -90,7 +90,6 @@ public class CharacterController : MonoBehaviour
         layerMaskEnvironment = 1 << LayerMask.NameToLayer("Environment");
         weaponController = GetComponent<WeaponController>();
         mobHealth = GetComponent<MobHealth>();
-        _player = GameObject.FindWithTag("Player");
     }
 
     /// <summary>

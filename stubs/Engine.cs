@@ -550,6 +550,12 @@ namespace UnityEngine
                 }
             }
             s_SceneLoadedOnce = true;
+            Sweep();
+        }
+
+        // Drops destroyed behaviours, colliders and rigidbodies from the lists the loop walks.
+        static void Sweep()
+        {
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             s_Colliders.RemoveAll(b => b.m_Destroyed);
             s_Rigidbodies.RemoveAll(b => b.m_Destroyed);
@@ -597,9 +603,7 @@ namespace UnityEngine
 
             RunDestroys();
             if (s_PendingScene >= 0) LoadSceneNow(s_PendingScene);
-            s_Behaviours.RemoveAll(b => b.m_Destroyed);
-            s_Colliders.RemoveAll(b => b.m_Destroyed);
-            s_Rigidbodies.RemoveAll(b => b.m_Destroyed);
+            Sweep();
             Input.EndFrame();
         }
     }

@@ -62,10 +62,10 @@ public static class StageScene
     /// </summary>
     public static EnemyController EnemyAt(string name, Vector3 position)
     {
-        GameObject enemy = Object.Instantiate(Resources.Load<GameObject>("Enemies/" + name), position, Quaternion.identity);
+        EnemyController enemy = Object.Instantiate(Resources.Load<GameObject>("Enemies/" + name), position, Quaternion.identity).GetComponent<EnemyController>();
         SpawnManager.currentCountEnemies++;
-        enemy.GetComponent<EnemyController>()._active = true;
-        return enemy.GetComponent<EnemyController>();
+        enemy._active = true;
+        return enemy;
     }
 
     public static PlayerController Player()
