@@ -835,6 +835,7 @@ void OnLevelWasLoaded ()
         DataManager.ClearData();
         Awake();
         TutorialManager.tutorial = DataManager.gameData.tutorial;
+        unlockedSkins = DataManager.gameData.unlockedSkins;
     }
 
 }

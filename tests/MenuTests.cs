@@ -38,6 +38,7 @@ public class MenuTests : Fresh
         DataManager.gameData.finalStage = 5;
         GameManager.openedSlots.Add("STAGE 1-1");
         DataManager.gameData.tutorial.Add("OldHint");
+        DataManager.gameData.unlockedSkins.Add("yellow");
         DataManager.SaveData();
         Restart();
         MenuScene.Boot();
@@ -48,6 +49,7 @@ public class MenuTests : Fresh
         GameManager.instance.ClearData();
         Assert.Equal((0, 2), (GameManager.currentTokens, GameManager.nextStage));
         Assert.Empty(GameManager.openedSlots);
+        Assert.Empty(GameManager.unlockedSkins);
         TutorialManager.instance.ImageOFF(new GameObject("NewHint"));
         Restart();
         MenuScene.Boot();
