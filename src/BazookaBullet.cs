@@ -72,12 +72,13 @@ public class BazookaBullet : AmmoController
 
             if (enemy != null)
             {
+                float damage = ammoDamage;
                 if (this.gameObject.layer == LayerMask.NameToLayer("MobBullets"))
                 {
-                    ammoDamage = ammoDamage * GameManager.damage;
+                    damage = ammoDamage * GameManager.damage;
                 }
 
-                enemy.TakeDamage(ammoDamage, true);
+                enemy.TakeDamage(damage, true);
             }
         }
     }

@@ -68,6 +68,7 @@ public class EndStagePanel : MonoBehaviour
     void OnEnable()
     {
         countAllTotensText.text = GameManager.originsTokens.ToString();
+        countAllKillsText.text = GameManager.originsScores.ToString();
 
         if (rewardSlot)
         {

@@ -31,13 +31,14 @@ public class FlameBullet : AmmoController
         {
             EnemyController enemy =  other.GetComponent<EnemyController>();
 
+            float damage = ammoDamage;
             if (this.gameObject.layer == LayerMask.NameToLayer("MobBullets"))
             {
-                ammoDamage = ammoDamage * GameManager.damage;
+                damage = ammoDamage * GameManager.damage;
             }
 
             // A direct hit, so the area flag is false.
-            enemy.TakeDamage(ammoDamage, false);
+            enemy.TakeDamage(damage, false);
 
             // flameEffectON keeps an enemy that is already burning from starting the flame effect
             // again.

@@ -118,9 +118,10 @@ public class GameManager : MonoBehaviour
         else if (instance != this)
         {
 
-            // A duplicate manager from a reloaded scene is destroyed, but the rest of Awake still
-            // runs on it this frame and reloads the static state from disk.
+            // A duplicate manager from a reloaded scene is destroyed and leaves the static state
+            // as it is.
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);

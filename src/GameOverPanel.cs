@@ -84,9 +84,8 @@ public class GameOverPanel : MonoBehaviour
 
     public void PayTokens()
     {
-        // Needs strictly more tokens than the cost. With costContinue 50, a balance of exactly 50
-        // is refused.
-        if(GameManager.currentTokens > costContinue)
+        // Needs at least the cost. With costContinue 50, a balance of exactly 50 pays.
+        if(GameManager.currentTokens >= costContinue)
         {
             GameManager.currentTokens -= costContinue;
             DataManager.gameData.tokens = GameManager.currentTokens;

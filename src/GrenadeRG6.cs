@@ -63,12 +63,13 @@ public class GrenadeRG6 : AmmoController
 
             if (enemy != null)
             {
+                float damage = ammoDamage;
                 if (this.gameObject.layer == LayerMask.NameToLayer("MobBullets"))
                 {
-                    ammoDamage = ammoDamage * GameManager.damage;
+                    damage = ammoDamage * GameManager.damage;
                 }
 
-                enemy.TakeDamage(ammoDamage, true);
+                enemy.TakeDamage(damage, true);
             }
         }
     }

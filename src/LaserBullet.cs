@@ -22,12 +22,13 @@ public class LaserBullet : AmmoController
 
         if (enemy != null)
         {
+            float damage = ammoDamage;
             if (this.gameObject.layer == LayerMask.NameToLayer("MobBullets"))
             {
-                ammoDamage = ammoDamage * GameManager.damage;
+                damage = ammoDamage * GameManager.damage;
             }
 
-            enemy.TakeDamage(ammoDamage, false);
+            enemy.TakeDamage(damage, false);
 
             if (enemy.isCharacter == CharacterController.Characters.isVehicle)
             {

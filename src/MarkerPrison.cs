@@ -65,6 +65,11 @@ public class MarkerPrison : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        StopListing();
+    }
+
     public void StartListing()
     {
         EventManager.StartListening("CloseCombatCameraEnable", cameraCloseCombatONListener);

@@ -40,9 +40,8 @@ public class MovingController : MonoBehaviour
         Quaternion qStart;
         Quaternion qEnd;
         qStart = characterController._transform.rotation;
-        // rotation.y is a quaternion component, not an angle in degrees, so the target is roughly
-        // the angle argument alone plus a small value.
-        qEnd = Quaternion.Euler(0, characterController._transform.rotation.y + angle, 0);
+        // angle is the heading to turn to, in degrees.
+        qEnd = Quaternion.Euler(0, angle, 0);
         characterController._transform.rotation = Quaternion.Lerp(qStart, qEnd, Time.deltaTime * characterController.speedRotation);
     }
 
@@ -53,12 +52,12 @@ public class MovingController : MonoBehaviour
     {
         rayForward = new Ray(__transform.position + Vector3.up, __transform.forward);
 
-        // Vehicles cast two extra forward rays offset 1 unit left and right in world axes, not
-        // local ones, so their width is checked only when facing along the z axis.
+        // Vehicles cast two extra forward rays offset 1 unit to their left and right, so their
+        // width is checked whichever way they face.
         if (gameObject.CompareTag("VehicleEnemy"))
         {
-            rayForward_L = new Ray(__transform.position + Vector3.up + Vector3.left, __transform.forward);
-            rayForward_R = new Ray(__transform.position + Vector3.up + Vector3.right, __transform.forward);
+            rayForward_L = new Ray(__transform.position + Vector3.up - __transform.right, __transform.forward);
+            rayForward_R = new Ray(__transform.position + Vector3.up + __transform.right, __transform.forward);
         }
         
         rayLeft = new Ray(__transform.position + Vector3.up, -__transform.right);

@@ -19,12 +19,13 @@ public class PistolBullet : AmmoController
 
         if (enemy != null)
         {
+            float damage = ammoDamage;
             if (this.gameObject.layer == LayerMask.NameToLayer("MobBullets"))
             {
-                ammoDamage = ammoDamage * GameManager.damage;
+                damage = ammoDamage * GameManager.damage;
             }
 
-            enemy.TakeDamage(ammoDamage, false);
+            enemy.TakeDamage(damage, false);
 
             // Vehicles get the metal effect and other characters blood. Anything without a
             // CharacterController gets the sand impact.

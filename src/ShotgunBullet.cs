@@ -18,12 +18,13 @@ public class ShotgunBullet : AmmoController
 
         if (enemy != null)
         {
+            float damage = ammoDamage;
             if (this.gameObject.layer == LayerMask.NameToLayer("MobBullets"))
             {
-                ammoDamage = ammoDamage * GameManager.damage;
+                damage = ammoDamage * GameManager.damage;
             }
 
-            enemy.TakeDamage(ammoDamage, false);
+            enemy.TakeDamage(damage, false);
 
             // Metal effect for vehicles, blood for other characters. Contacts with no
             // CharacterController get the sand impact.

@@ -173,7 +173,7 @@ public class SpawnManager : MonoBehaviour
             int spawnindex = UnityEngine.Random.Range(0, spawnPoints.Count);
 
             //while spawnPlayer is equal currentindex get a new one
-            while (spawnindex == currentSpawnPoint)
+            while (spawnindex == currentSpawnPoint && spawnPoints.Count > 1)
             {
                 spawnindex = UnityEngine.Random.Range(0, spawnPoints.Count);
             }
@@ -204,7 +204,7 @@ public class SpawnManager : MonoBehaviour
             int spawnindex = UnityEngine.Random.Range(0, spawnPoints.Count);
 
             //while spawnPlayer is equal currentindex get a new one
-            while (spawnindex == currentSpawnPoint)
+            while (spawnindex == currentSpawnPoint && spawnPoints.Count > 1)
             {
                 spawnindex = UnityEngine.Random.Range(0, spawnPoints.Count);
             }
@@ -232,7 +232,7 @@ public class SpawnManager : MonoBehaviour
 
                 if (ei > 15 && ei <= 20) enemyPrefab = Resources.Load<GameObject>
                     ("Enemies/" + GameManager.levelMass.enemies[
-                         UnityEngine.Random.Range(2, GameManager.levelMass.enemies.Length)-1]);
+                         UnityEngine.Random.Range(2, GameManager.levelMass.enemies.Length - 1)]);
             }
             
             if (GameManager.arena.currentWave == 4)
@@ -335,8 +335,8 @@ public class SpawnManager : MonoBehaviour
         // Runs every 60 s from Start; the wave number drives all arena spawn tables.
         GameManager.arena.currentWave++;
         
-        // Cap grows by one per wave and stops once it passes 30, so it tops out at 31.
-        if (GameManager.levelMass.maxCountEnemies <= 30) GameManager.levelMass.maxCountEnemies++;
+        // The spawner's cap grows by one per wave and stops once it passes 30, so it tops out at 31.
+        if (maxCountEnemies <= 30) maxCountEnemies++;
 
         StartCoroutine(UIcontrol.instance.ArenaTextAnimation());
         
@@ -426,8 +426,7 @@ public class SpawnManager : MonoBehaviour
 
     private void SpawnHelicopter()
     {
-        Instantiate(helicopterLanding);
-        helicopterLanding.transform.localPosition =
+        Instantiate(helicopterLanding).transform.localPosition =
             new Vector3(-2, 2, -3);
     }
 
@@ -538,6 +537,7 @@ public class SpawnManager : MonoBehaviour
             foreach (GameObject tok in tokens)
             {
                 GameManager.currentTokensOnStage++;
+                tok.SetActive(false);
                 Destroy(tok);
             }
         }
@@ -546,6 +546,7 @@ public class SpawnManager : MonoBehaviour
             foreach (GameObject tok in tokensElite)
             {
                 GameManager.currentTokensOnStage += 5;
+                tok.SetActive(false);
                 Destroy(tok);
             }
         }
@@ -554,6 +555,7 @@ public class SpawnManager : MonoBehaviour
             foreach (GameObject tok in tokensCommander)
             {
                 GameManager.currentTokensOnStage += 25;
+                tok.SetActive(false);
                 Destroy(tok);
             }
         }

@@ -21,11 +21,14 @@ public class TutorialManager : MonoBehaviour {
 
     void Awake()
     {
-        // Same singleton pattern: a later copy destroys itself but still runs the rest of Awake.
+        // Same singleton pattern: a later copy destroys itself and leaves the statics as they are.
         if (instance == null)
             instance = this;
         else if (instance != this)
+        {
             Destroy(gameObject);
+            return;
+        }
 
         DontDestroyOnLoad(gameObject);
 

@@ -88,9 +88,9 @@ public class WeaponController : MonoBehaviour {
 
         soundWeaponSource = GetComponent<AudioSource>();
         CurrentWeapon();
-        // Every weapon but None creates a flash here. With None, fireEffect stays null and this
-        // line throws.
-        if (fireEffect.activeSelf) fireEffect.SetActive(false);
+        // Every weapon but None creates a flash here. With None there is no flash and no ammo
+        // pool.
+        if (fireEffect != null && fireEffect.activeSelf) fireEffect.SetActive(false);
 
         currentBulletCount = bulletCount;
         timer = timeShoot;
@@ -101,7 +101,7 @@ public class WeaponController : MonoBehaviour {
         // Makes 50 pooled copies of the ammo prefab. Only grenades pass true, which changes how
         // the pool sets up thrown projectiles.
         if (currentWeapon == Weapons.Granade) PoolManager.instance.CreatePool(ammo, 50, true);
-        else PoolManager.instance.CreatePool(ammo, 50, false);
+        else if (ammo != null) PoolManager.instance.CreatePool(ammo, 50, false);
 
         if (gameObject.CompareTag("Mob") || gameObject.CompareTag("Player")) {
             // This runs after CurrentWeapon, so it scales the per-weapon value. Example: pistol
@@ -506,8 +506,8 @@ public class WeaponController : MonoBehaviour {
                     ammo = Resources.Load<GameObject>("Ammos/MechBullet");
                 }
 
-                // One flash per muzzle. fireEffect keeps only the last one, so Shoot only turns
-                // that one on.
+                // One flash per muzzle, its last child. Shoot turns on the one at the muzzle it
+                // fires from.
                 foreach(Transform _gunFire in gunFires) {
                     fireEffect = Instantiate(Resources.Load<GameObject>("FX/SniperRifleFlash"));
                     fireEffect.transform.SetParent(_gunFire);
@@ -543,8 +543,7 @@ public class WeaponController : MonoBehaviour {
                 characterController.angleLook = 180f;
                 break;
             default:
-                // Weapons with no case here leave ammo and fireEffect null, so Start fails on
-                // them.
+                // Weapons with no case here leave ammo and fireEffect null, as None does.
                 print("default");
                 break;
         }
@@ -573,9 +572,9 @@ public class WeaponController : MonoBehaviour {
             }
 
             if (multiGuns) {
-                // Position and rotation use two separate random rolls, so a round can leave one
-                // muzzle facing the way another points.
-                PoolManager.instance.ReuseObject(ammo, gunFires[Random.Range(0,gunFires.Length)].position, gunFires[Random.Range(0, gunFires.Length)].rotation, default); 
+                int gun = Random.Range(0, gunFires.Length);
+                fireEffect = gunFires[gun].GetChild(gunFires[gun].childCount - 1).gameObject;
+                PoolManager.instance.ReuseObject(ammo, gunFires[gun].position, gunFires[gun].rotation, default); 
             }
             else if (currentWeapon == Weapons.Shotgun) { PoolManager.instance.ReuseObject(ammo, gunFire.position, gunFire.rotation * Quaternion.AngleAxis(Random.Range(-10f, 10f), ammo.transform.up), default); }
             else if (currentWeapon == Weapons.RG6) { PoolManager.instance.ReuseObject(ammo, gunFire.position, gunFire.rotation, pos); }

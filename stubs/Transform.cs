@@ -33,6 +33,8 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return m_Children[index]; }
 
+        public int childCount { get { return m_Children.Count; } }
+
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
 
         public Vector3 localPosition

@@ -53,6 +53,7 @@ public class FighterRulesTests : Fresh
         grenade.GetComponent<Grenade>().ammoDamage = 500f;
         Host.PutResource("Ammos/Grenade", grenade);
         PlayerController player = Stage(false, "Handgun", "Grenade", "Handgun");
+        GameManager.damage = 2f;
         Host.Run(0.2f);
         Assert.Equal(50, Count("PistolBullet(Clone)"));
 
@@ -64,6 +65,7 @@ public class FighterRulesTests : Fresh
         Host.Run(2f);
         Assert.True(enemy._dead);
         Assert.Equal(CharacterController.States.DeadExplosion, enemy.state);
+        Assert.Equal(500f, thrown.ammoDamage);
         Assert.Empty(Host.Errors);
     }
 
@@ -129,6 +131,7 @@ public class FighterRulesTests : Fresh
         Host.Run(5f);
         Vector3 moved = walker.transform.position;
         Assert.True(moved.z > 2f && moved.z < 7.5f && Math.Abs(moved.x + 50f) > 1f);
+        Assert.True(Vector3.Angle(walker.transform.forward, Quaternion.Euler(0, walker.angleRotation, 0) * Vector3.forward) < 0.1f);
         Assert.Equal(new Vector3(-80, 0, 0), guard.transform.position);
         Assert.Empty(Host.Errors);
     }

@@ -33,6 +33,11 @@ public class MenuTests : Fresh
                      typeof(TutorialManager), typeof(EventManager), typeof(SteamManager), typeof(AchivmentsController) })
             Assert.Single(UnityEngine.Object.FindObjectsOfType(t));
         Host.Frame();
+        GameManager.currentTokens = 75;
+        new GameObject("GameManager").AddComponent<GameManager>();
+        Host.Frame();
+        Assert.Equal(75, GameManager.currentTokens);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(GameManager)));
 
         DataManager.gameData.tokens = 350;
         DataManager.gameData.finalStage = 5;

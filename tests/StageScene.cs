@@ -13,15 +13,15 @@ public static class StageScene
     public static int Layer(string name) { return LayerMask.NameToLayer(name); }
 
     /// <summary>
-    /// Boots scene 0 with the stages (and the arena) registered, each with the given prisoner and
-    /// static-enemy spawn points.
+    /// Boots scene 0 with the stages (and the arena) registered, each with the given prisoner,
+    /// static-enemy and timed-spawn points.
     /// </summary>
-    public static void Boot(int prisoners = 0, int statics = 0)
+    public static void Boot(int prisoners = 0, int statics = 0, int points = 2)
     {
         Prefabs.RegisterScenes();
         PutPrefabs();
-        for (int i = 2; i <= 18; i++) Host.RegisterScene(i, Prefabs.Stages[i - 2], () => Build(prisoners, statics));
-        Host.RegisterScene(20, "Arena1", () => Build(prisoners, statics));
+        for (int i = 2; i <= 18; i++) Host.RegisterScene(i, Prefabs.Stages[i - 2], () => Build(prisoners, statics, points));
+        Host.RegisterScene(20, "Arena1", () => Build(prisoners, statics, points));
         Host.LoadScene(0);
         Host.Frame();
     }
@@ -225,7 +225,7 @@ public static class StageScene
     /// <summary>
     /// The stage's own objects, after its Loader.
     /// </summary>
-    static void Build(int prisoners, int statics)
+    static void Build(int prisoners, int statics, int points)
     {
         Prefabs.Loader();
 
@@ -238,8 +238,7 @@ public static class StageScene
 
         var spawns = new GameObject("Spawns");
         spawns.tag = "Spawn";
-        Point(spawns, "SpawnPoint", new Vector3(30, 0, 60));
-        Point(spawns, "SpawnPoint", new Vector3(-30, 0, 60));
+        for (int i = 0; i < points; i++) Point(spawns, "SpawnPoint", new Vector3(30 - 60 * i, 0, 60));
         Point(spawns, "SpawnPointBoss", new Vector3(0, 0, 80));
         Point(spawns, "SpawnPointVehicle", new Vector3(60, 0, 0));
         for (int i = 0; i < prisoners; i++) Point(spawns, "SpawnPointMobs", new Vector3(0, 0, 10 + 10 * i));

@@ -48,7 +48,7 @@ public class StageTests : Fresh
     [Fact]
     public void J10_SpawningPlacesTheSquadPrisonersStaticEnemiesAndTimedSpawnsUnderTheCap()
     {
-        StageScene.Boot(prisoners: 2, statics: 1);
+        StageScene.Boot(prisoners: 2, statics: 1, points: 1);
         StageScene.Squad("Handgun", "Shotgun");
         GameManager.unlockedTypes.Add("Bazooka");
         GameManager.armor = GameManager.support = true;
@@ -59,6 +59,8 @@ public class StageTests : Fresh
         Assert.Equal(WeaponController.Weapons.Shotgun, Assert.Single(StageScene.All<MobController>()).GetComponent<WeaponController>().currentWeapon);
         Assert.Single(GameObject.FindGameObjectsWithTag("Armor"));
         Assert.Single(GameObject.FindGameObjectsWithTag("Support"));
+        Object.Instantiate(Resources.Load<GameObject>("Mobs/Mob"), new Vector3(80, 0, -80), Quaternion.identity)
+            .GetComponent<WeaponController>().currentWeapon = WeaponController.Weapons.None;
 
         StageScene.StartStage();
         Assert.True(UIcontrol.instance.supportButton.activeSelf);
@@ -90,6 +92,7 @@ public class StageTests : Fresh
         StageScene.Squad("Handgun");
         StageScene.Load(3);
         StageScene.StartStage();
+        GameManager.damage = 2f;
         EnemyController enemy = StageScene.EnemyAt("EnemyCommander", new Vector3(0, 0, 10));
         int target = GameManager.enemiesOnStage;
 
@@ -100,6 +103,8 @@ public class StageTests : Fresh
         Assert.Equal(target - 1, GameManager.enemiesOnStage);
         Assert.Equal(0, SpawnManager.currentCountEnemies);
         Assert.Equal("1", UIcontrol.instance.killsText.text);
+        foreach (GameObject round in Host.SceneObjects)
+            if (round.GetComponent<PistolBullet>() != null) Assert.Equal(10f, round.GetComponent<PistolBullet>().ammoDamage);
 
         Host.Run(2f);
         Assert.True(enemy == null);
@@ -257,7 +262,7 @@ public class StageTests : Fresh
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
-        GameManager.currentTokens = 50;
+        GameManager.currentTokens = 49;
         StageScene.Load(3);
         GameOverPanel panel = UIcontrol.instance.gameOverPanel.GetComponent<GameOverPanel>();
         UIcontrol.instance.GameOverPanelON();
@@ -358,11 +363,14 @@ public class StageTests : Fresh
 
         GameManager.arena.currentWave = 5;
         int cap = GameManager.levelMass.maxCountEnemies;
-        Host.Run(50.1f);
+        SpawnManager.currentCountEnemies = cap;
+        Host.Run(53.5f);
         Assert.Equal(6, GameManager.arena.currentWave);
-        Assert.Equal(cap + 1, GameManager.levelMass.maxCountEnemies);
+        Assert.Equal(cap + 1, SpawnManager.currentCountEnemies);
+        Assert.Equal(cap, GameManager.levelMass.maxCountEnemies);
+        SpawnManager.currentCountEnemies -= cap;
         Assert.Empty(StageScene.All<VehicleController>());
-        Host.Run(34f);
+        Host.Run(30.5f);
         VehicleController vehicle = Assert.Single(StageScene.All<VehicleController>());
         Assert.True(vehicle._active && vehicle.name == "VehicleEnemy(Clone)");
 
@@ -414,6 +422,16 @@ public class StageTests : Fresh
         Host.Run(3.1f);
         Assert.False(vehicle.deadEffect.activeSelf);
         Assert.True(vehicle.smokeEffect.activeSelf && vehicle.transform.position == position);
+
+        GameObject sideways = Spawned("EnemyVehicles/VehicleEnemy", new Vector3(-60, 0, -60));
+        sideways.transform.rotation = Quaternion.Euler(0, 90, 0);
+        var post = new GameObject("Post");
+        post.layer = StageScene.Layer("Environment");
+        post.transform.position = new Vector3(-56, 1, -59);
+        post.AddComponent<BoxCollider>().size = new Vector3(1, 3, 0.4f);
+        MovingController moving = sideways.GetComponent<MovingController>();
+        moving.RayCasting(sideways.transform, 1 << StageScene.Layer("Environment"));
+        Assert.True(moving.needRotate);
         Assert.Empty(Host.Errors);
     }
 
@@ -493,12 +511,15 @@ public class StageTests : Fresh
         charge.transform.localPosition = new Vector3(10, 0, 0);
         charge.AddComponent<AudioSource>();
         charge.AddComponent<C4Ammo>().ammoDamage = 100f;
+        charge.layer = StageScene.Layer("MobBullets");
+        GameManager.damage = 2f;
         c4.explosions = new[] { charge };
         c4.c4Ammo = new C4Ammo[1];
         EnemyController enemy = StageScene.EnemyAt("Enemy", ahead + new Vector3(15, 0, 0));
 
         Host.Run(1.5f);
         Assert.True(enemy._dead);
+        Assert.Equal(100f, charge.GetComponent<C4Ammo>().ammoDamage);
         Assert.False(c4.icon.activeSelf || pack.GetComponent<BoxCollider>().enabled);
         Host.Run(4f);
         Assert.True(pack == null);
@@ -551,12 +572,17 @@ public class StageTests : Fresh
         Assert.True(Vector3.Distance(camera.transform.position, player.transform.position + follow.offset) < 3f);
 
         GameObject icon = Object.Instantiate(itemAsset, new Vector3(50, 0, 0), Quaternion.identity).GetComponent<ItemController>().parentImage;
+        MarkerPrison gone = Spawned("Mobs/Mob", new Vector3(-50, 0, 0)).GetComponent<MarkerPrison>();
+        gone.IconON();
+        Object.Destroy(gone.gameObject);
+        Host.Frame();
         EnemyController enemy = StageScene.EnemyAt("Enemy", player.transform.position + new Vector3(0, 0, 0.8f));
         Host.Frame();
         Assert.True(enemy._dead && enemy.state == CharacterController.States.DeadKnifeAttack);
         Assert.Equal(1, GameManager.achivments.killsKnife);
         Assert.True(follow.closeCombatCamera.activeSelf);
         Assert.False(icon.activeSelf);
+        Assert.True(gone.parentImage.activeSelf);
         Host.Run(1.1f);
         Assert.False(follow.closeCombatCamera.activeSelf);
         Assert.True(icon.activeSelf);
