@@ -572,9 +572,9 @@ public class WeaponController : MonoBehaviour {
             }
 
             if (multiGuns) {
-                int gun = Random.Range(0, gunFires.Length);
-                fireEffect = gunFires[gun].GetChild(gunFires[gun].childCount - 1).gameObject;
-                PoolManager.instance.ReuseObject(ammo, gunFires[gun].position, gunFires[gun].rotation, default); 
+                Transform muzzle = gunFires[Random.Range(0, gunFires.Length)];
+                fireEffect = muzzle.GetChild(muzzle.childCount - 1).gameObject;
+                PoolManager.instance.ReuseObject(ammo, muzzle.position, muzzle.rotation, default); 
             }
             else if (currentWeapon == Weapons.Shotgun) { PoolManager.instance.ReuseObject(ammo, gunFire.position, gunFire.rotation * Quaternion.AngleAxis(Random.Range(-10f, 10f), ammo.transform.up), default); }
             else if (currentWeapon == Weapons.RG6) { PoolManager.instance.ReuseObject(ammo, gunFire.position, gunFire.rotation, pos); }

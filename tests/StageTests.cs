@@ -104,7 +104,10 @@ public class StageTests : Fresh
         Assert.Equal(0, SpawnManager.currentCountEnemies);
         Assert.Equal("1", UIcontrol.instance.killsText.text);
         foreach (GameObject round in Host.SceneObjects)
-            if (round.GetComponent<PistolBullet>() != null) Assert.Equal(10f, round.GetComponent<PistolBullet>().ammoDamage);
+        {
+            PistolBullet bullet = round.GetComponent<PistolBullet>();
+            if (bullet != null) Assert.Equal(10f, bullet.ammoDamage);
+        }
 
         Host.Run(2f);
         Assert.True(enemy == null);
