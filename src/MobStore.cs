@@ -312,7 +312,7 @@ public class MobStore : MonoBehaviour {
         if (GameManager.unlockedTypes.Count >= 11 && GameManager.achivments.allGuns != 11)
         {
             GameManager.achivments.allGuns = 11;
-            AchivmentsController.instance.UnlockAchivment("achievement_09");
+            AchivmentsController.instance.UnlockAchivment(AchivmentsController.achivment9_Allguns);
             DataManager.gameData.allGuns = GameManager.achivments.allGuns;
         }
 
@@ -335,7 +335,7 @@ public class MobStore : MonoBehaviour {
         if (GameManager.trooperInSlot.Count == 7 && GameManager.achivments.fullSquad != 7)
         {
             GameManager.achivments.fullSquad = 7;
-            AchivmentsController.instance.UnlockAchivment("achievement_05");
+            AchivmentsController.instance.UnlockAchivment(AchivmentsController.achivment5_Fullsquad);
             DataManager.gameData.fullSquad = GameManager.achivments.fullSquad;
         }
     }

@@ -272,7 +272,7 @@ public class SupportPanel : MonoBehaviour
 
             if (GameManager.achivments.helicopter == 1)
             {
-                AchivmentsController.instance.UnlockAchivment("achievement_06");
+                AchivmentsController.instance.UnlockAchivment(AchivmentsController.achivment6_Helicopter);
                 DataManager.gameData.helicopter = GameManager.achivments.helicopter;
 
             }
@@ -321,12 +321,12 @@ public class SupportPanel : MonoBehaviour
 
             if (GameManager.achivments.support == 10)
             {
-                AchivmentsController.instance.UnlockAchivment("achievement_07");
+                AchivmentsController.instance.UnlockAchivment(AchivmentsController.achivment7_10support);
             }
 
             if (GameManager.achivments.support == 100)
             {
-                AchivmentsController.instance.UnlockAchivment("achievement_08");
+                AchivmentsController.instance.UnlockAchivment(AchivmentsController.achivment8_100support);
             }
 
             DataManager.gameData.support = GameManager.achivments.support;
