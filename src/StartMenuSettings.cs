@@ -126,7 +126,7 @@ public class StartMenuSettings : MonoBehaviour
     }
 
     /// <summary>
-    /// Both branches restart the music; StartMusic presumably reads globalMusic, so globalMusic has
+    /// Both branches restart the music; StartMusic reads globalMusic, so globalMusic has
     /// to be set before the call.
     /// </summary>
     public void ChangeValueMusic()
