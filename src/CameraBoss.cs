@@ -63,7 +63,7 @@ public class CameraBoss : MonoBehaviour
         ItemController[] items = FindObjectsOfType(typeof(ItemController)) as ItemController[];
 
         foreach (ItemController item in items)
-            item.GetComponent<ItemController>().parentImage.gameObject.SetActive(true);
+            item.parentImage.gameObject.SetActive(true);
 
         // Restored only after the UI is back. It must pair with the 0 set in StartAnimations, or
         // the game stays frozen.
@@ -80,11 +80,11 @@ public class CameraBoss : MonoBehaviour
         MobHealth[] healths = FindObjectsOfType(typeof(MobHealth)) as MobHealth[];
 
         foreach (MobHealth health in healths)
-            health.GetComponent<MobHealth>().parentSliderHealth.SetActive(false);
+            health.parentSliderHealth.SetActive(false);
 
         ItemController[] items = FindObjectsOfType(typeof(ItemController)) as ItemController[];
 
         foreach (ItemController item in items)
-            item.GetComponent<ItemController>().parentImage.gameObject.SetActive(false);
+            item.parentImage.gameObject.SetActive(false);
     }
 }

@@ -804,13 +804,11 @@ void OnLevelWasLoaded ()
 
     public static GameObject CreateADSReward()
     {
-        GameObject adsreward = Instantiate(Resources.Load<GameObject>("Other/ADSReward"));
-        return adsreward;
+        return Instantiate(Resources.Load<GameObject>("Other/ADSReward"));
     }
     public static GameObject CreateADSInterstitial()
     {
-        GameObject adsreward = Instantiate(Resources.Load<GameObject>("Other/ADSInterstitial"));
-        return adsreward;
+        return Instantiate(Resources.Load<GameObject>("Other/ADSInterstitial"));
     }
 
     public static void GetAchivment(string ID_achivment)

@@ -56,7 +56,7 @@ public class ItemController : MonoBehaviour
         if (parentImage.activeSelf)
         {
             // The point 1.5 world units above the item, converted to screen pixels.
-            screenPosition = Camera.main.WorldToScreenPoint((this.transform.position + Vector3.up * 1.5f));
+            screenPosition = Camera.main.WorldToScreenPoint(this.transform.position + Vector3.up * 1.5f);
             parentImage.transform.position = screenPosition;
         }
     }

@@ -39,7 +39,7 @@ public class MarkerPrison : MonoBehaviour
     {
         if (parentImage.activeSelf)
         {
-            screenPosition = (Vector2)Camera.main.WorldToScreenPoint((this.transform.position + Vector3.up * 2.7f));
+            screenPosition = Camera.main.WorldToScreenPoint(this.transform.position + Vector3.up * 2.7f);
             parentImage.transform.position = screenPosition;
         }
     }

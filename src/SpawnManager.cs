@@ -316,7 +316,7 @@ public class SpawnManager : MonoBehaviour
                 spawnPointsVehicle[spawnindex].rotation);
             
             //raise helicopter
-            if (vehicle.gameObject.name.StartsWith("HelicopterEnemy")) vehicle.transform.position = new Vector3(spawnPointsVehicle[spawnindex].position.x,
+            if (vehicle.name.StartsWith("HelicopterEnemy")) vehicle.transform.position = new Vector3(spawnPointsVehicle[spawnindex].position.x,
                 10, spawnPointsVehicle[spawnindex].position.z);
             VehicleController vehicleController = vehicle.GetComponent<VehicleController>();
 

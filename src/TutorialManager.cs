@@ -34,7 +34,7 @@ public class TutorialManager : MonoBehaviour {
 
         // The static list and the saved data point to the same list object, so later Adds change
         // the saved data as well.
-        tutorial = (DataManager.gameData.tutorial);
+        tutorial = DataManager.gameData.tutorial;
         arenaImageON = true;
 
 
