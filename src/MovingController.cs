@@ -48,20 +48,20 @@ public class MovingController : MonoBehaviour
     /// <summary>
     /// Rays start 1 unit above the pivot so low ground geometry does not count as an obstacle.
     /// </summary>
-    public void RayCasting(Transform __transform, LayerMask _layer)
+    public void RayCasting(Transform _transform, LayerMask _layer)
     {
-        rayForward = new Ray(__transform.position + Vector3.up, __transform.forward);
+        rayForward = new Ray(_transform.position + Vector3.up, _transform.forward);
 
         // Vehicles cast two extra forward rays offset 1 unit to their left and right, so their
         // width is checked whichever way they face.
         if (gameObject.CompareTag("VehicleEnemy"))
         {
-            rayForward_L = new Ray(__transform.position + Vector3.up - __transform.right, __transform.forward);
-            rayForward_R = new Ray(__transform.position + Vector3.up + __transform.right, __transform.forward);
+            rayForward_L = new Ray(_transform.position + Vector3.up - _transform.right, _transform.forward);
+            rayForward_R = new Ray(_transform.position + Vector3.up + _transform.right, _transform.forward);
         }
         
-        rayLeft = new Ray(__transform.position + Vector3.up, -__transform.right);
-        rayRight = new Ray(__transform.position + Vector3.up, __transform.right);
+        rayLeft = new Ray(_transform.position + Vector3.up, -_transform.right);
+        rayRight = new Ray(_transform.position + Vector3.up, _transform.right);
 
         // если в зоне видимости rayForward есть ray попавший в препятствие
         if (gameObject.CompareTag("VehicleEnemy"))

@@ -145,9 +145,9 @@ public class SpawnManager : MonoBehaviour
                 enemyController.angleRotation = enemyController.startAngle();
             }
             bossON = true;
-            OffScreenIndicator testIndicator = _uiControl.indicatorParent.GetComponent<OffScreenIndicator>();
+            OffScreenIndicator indicator = _uiControl.indicatorParent.GetComponent<OffScreenIndicator>();
             _uiControl.indicatorParent.gameObject.SetActive(true);
-            testIndicator.bossPosition = boss.transform;
+            indicator.bossPosition = boss.transform;
             boss.GetComponent<CameraBoss>().StartAnimation();
         }
     }

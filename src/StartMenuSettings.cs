@@ -157,8 +157,8 @@ public class StartMenuSettings : MonoBehaviour
             GameManager.globalSound = 1;
 
             // Sources tagged SoundManager are skipped so the music player keeps its own volume.
-            AudioSource[] _temp = (AudioSource[])FindObjectsOfType(typeof(AudioSource));
-            foreach (AudioSource t in _temp)
+            AudioSource[] sources = (AudioSource[])FindObjectsOfType(typeof(AudioSource));
+            foreach (AudioSource t in sources)
             {
 
                 if (t.gameObject.tag != "SoundManager")
@@ -173,8 +173,8 @@ public class StartMenuSettings : MonoBehaviour
         {
             GameManager.globalSound = 0;
 
-            AudioSource[] _temp = (AudioSource[])FindObjectsOfType(typeof(AudioSource));
-            foreach (AudioSource t in _temp)
+            AudioSource[] sources = (AudioSource[])FindObjectsOfType(typeof(AudioSource));
+            foreach (AudioSource t in sources)
             {
 
                 if (t.gameObject.tag != "SoundManager")

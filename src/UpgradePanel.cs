@@ -412,8 +412,8 @@ public class UpgradePanel : MonoBehaviour
         {
             lockMobInfo.SetActive(true);
         }
-        Text text1 = lockMobInfo.GetComponentInChildren<Text>();        
-        text1.text = "Will be unlocked after \n" + text + " stage";
+        Text infoText = lockMobInfo.GetComponentInChildren<Text>();        
+        infoText.text = "Will be unlocked after \n" + text + " stage";
     }
     public void CloseLockMobInfo()
     {
