@@ -7,7 +7,7 @@ using Xunit;
 public class EngineJobsTests : Fresh
 {
     [Fact]
-    public void J24_MaterialFactoryCachesOneMaterialPerShaderAndDisposeDestroysThem()
+    public void MaterialFactoryCachesOneMaterialPerShaderAndDisposeDestroysThem()
     {
         Host.AddShader("Hidden/Post FX/Bloom");
         var factory = new MaterialFactory();
@@ -25,7 +25,7 @@ public class EngineJobsTests : Fresh
     }
 
     [Fact]
-    public void J25_ArrowKeysDriveTheWheelAndItsMotionAmountReachesTheMaterial()
+    public void ArrowKeysDriveTheWheelAndItsMotionAmountReachesTheMaterial()
     {
         var marker = new GameObject("Marker");
         var markerRenderer = marker.AddComponent<MeshRenderer>();

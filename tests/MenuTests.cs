@@ -18,7 +18,7 @@ public class MenuTests : Fresh
     static bool Achieved(string id) => SteamUserStats.GetAchievement(id, out bool achieved) && achieved;
 
     [Fact]
-    public void J1_LoaderBootsManagersOnceAndProgressIsSavedRestoredAndCleared()
+    public void LoaderBootsManagersOnceAndProgressIsSavedRestoredAndCleared()
     {
         MenuScene.Boot();
         Assert.True(File.Exists(SaveFile));
@@ -80,7 +80,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void J2_MainMenuButtonsOpenPanelsWarnQuitAndStartTheMainGame()
+    public void MainMenuButtonsOpenPanelsWarnQuitAndStartTheMainGame()
     {
         StartMenu menu = MenuScene.Boot(menu: true);
         Assert.False(menu.settingsPanel.activeSelf);
@@ -127,7 +127,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void J3_SettingsShowSavedDataApplyChangesAndSaveOnClose()
+    public void SettingsShowSavedDataApplyChangesAndSaveOnClose()
     {
         MenuScene.Boot();
         GameData saved = DataManager.gameData;
@@ -173,7 +173,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void J20_AchievementsUnlockFromSavedCountsAndSteamCallbacksRunEveryTenScaledSeconds()
+    public void AchievementsUnlockFromSavedCountsAndSteamCallbacksRunEveryTenScaledSeconds()
     {
         MenuScene.Boot();
         DataManager.gameData.kills = 10;
@@ -200,7 +200,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void J21_HintsShowUntilDismissedAndStayDismissedAfterRestart()
+    public void HintsShowUntilDismissedAndStayDismissedAfterRestart()
     {
         MenuScene.Boot();
         TutorialManager tm = TutorialManager.instance;
@@ -230,7 +230,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void J22_MusicPlaysMutesSwitchesToBossMusicAndFollowsTheSoundSettings()
+    public void MusicPlaysMutesSwitchesToBossMusicAndFollowsTheSoundSettings()
     {
         StartMenu menu = MenuScene.Boot(menu: true);
         AudioSource music = SoundManager.instance.musicSource;

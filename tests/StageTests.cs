@@ -7,7 +7,7 @@ using Xunit;
 public class StageTests : Fresh
 {
     [Fact]
-    public void J9_StageStartSetsTheStageUpShowsTheTaskPausedAndSavesTheCheckpoint()
+    public void StageStartSetsTheStageUpShowsTheTaskPausedAndSavesTheCheckpoint()
     {
         StageScene.Boot();
         GameManager.hardMode = true;
@@ -46,7 +46,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J10_SpawningPlacesTheSquadPrisonersStaticEnemiesAndTimedSpawnsUnderTheCap()
+    public void SpawningPlacesTheSquadPrisonersStaticEnemiesAndTimedSpawnsUnderTheCap()
     {
         StageScene.Boot(prisoners: 2, statics: 1, points: 1);
         StageScene.Squad("Handgun", "Shotgun");
@@ -86,7 +86,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J11_TheSquadShootsAnEnemyInRangeDeadWithItsKillCountedAndItsLootPickedUp()
+    public void TheSquadShootsAnEnemyInRangeDeadWithItsKillCountedAndItsLootPickedUp()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -118,7 +118,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J12_PrisonersJoinOnTouchFollowTheTurnsAndTheMedicHeals()
+    public void PrisonersJoinOnTouchFollowTheTurnsAndTheMedicHeals()
     {
         StageScene.Boot(prisoners: 1);
         StageScene.Squad("Handgun");
@@ -159,7 +159,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J13_TheKillTargetEndsTheStageWithRewardsSavedTheTallyAndTheUpgradeScene()
+    public void TheKillTargetEndsTheStageWithRewardsSavedTheTallyAndTheUpgradeScene()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -198,7 +198,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J13_OnABossStageTheKillTargetBringsTheBossWhoseDeathEndsTheStage()
+    public void OnABossStageTheKillTargetBringsTheBossWhoseDeathEndsTheStage()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -230,7 +230,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J14_ThePlayersDeathShowsTheGameOverPanelWhereTokensBuyAContinue()
+    public void ThePlayersDeathShowsTheGameOverPanelWhereTokensBuyAContinue()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun", "Handgun");
@@ -261,7 +261,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J14_ContinuesRunOutAndChapterStartsOfferOnlyARestart()
+    public void ContinuesRunOutAndChapterStartsOfferOnlyARestart()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -291,7 +291,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J15_TheSupportPanelPausesAndSendsATrooperByHelicopterAndTheOtherSupports()
+    public void TheSupportPanelPausesAndSendsATrooperByHelicopterAndTheOtherSupports()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -344,7 +344,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J16_ArenaWavesRaiseTheSpawnsBringVehiclesAndTheEndPanelGrantsRewards()
+    public void ArenaWavesRaiseTheSpawnsBringVehiclesAndTheEndPanelGrantsRewards()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -396,7 +396,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J17_VehiclesDriveTurnAwayFromWallsShootCrushAndDieWithEffects()
+    public void VehiclesDriveTurnAwayFromWallsShootCrushAndDieWithEffects()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -439,7 +439,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J19_ThePausePanelShowsTheStageTokensKillsAndTheRewardPreview()
+    public void ThePausePanelShowsTheStageTokensKillsAndTheRewardPreview()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -465,7 +465,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J18_ABombCarrierBlowsUpOnTheSquadAndTakesItsNeighboursDamage()
+    public void ABombCarrierBlowsUpOnTheSquadAndTakesItsNeighboursDamage()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun", "Handgun");
@@ -496,7 +496,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J18_TheC4PackBlowsUpEnemiesAroundItAndAMineHurtsWhoeverIsNear()
+    public void TheC4PackBlowsUpEnemiesAroundItAndAMineHurtsWhoeverIsNear()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");
@@ -552,7 +552,7 @@ public class StageTests : Fresh
     }
 
     [Fact]
-    public void J23_TheCameraFollowsThePlayerInTheChosenViewAndTurnsToCloseCombatForAKnifeKill()
+    public void TheCameraFollowsThePlayerInTheChosenViewAndTurnsToCloseCombatForAKnifeKill()
     {
         StageScene.Boot();
         StageScene.Squad("Handgun");

@@ -22,7 +22,7 @@ public class UpgradeTests : Fresh
     static bool Achieved(string id) => Steamworks.SteamUserStats.GetAchievement(id, out bool done) && done;
 
     [Fact]
-    public void J4_UpgradeScreenShowsTheSavedSquadAndGoesToTheArena()
+    public void UpgradeScreenShowsTheSavedSquadAndGoesToTheArena()
     {
         var scene = Boot(d =>
         {
@@ -56,7 +56,7 @@ public class UpgradeTests : Fresh
     }
 
     [Fact]
-    public void J5_MercenaryStoreUnlocksTheEleventhTypeAndFillsTheSquad()
+    public void MercenaryStoreUnlocksTheEleventhTypeAndFillsTheSquad()
     {
         var scene = Boot(d =>
         {
@@ -99,7 +99,7 @@ public class UpgradeTests : Fresh
     }
 
     [Fact]
-    public void J6_ArmorAndSupportAreBoughtForTheNextStage()
+    public void ArmorAndSupportAreBoughtForTheNextStage()
     {
         var scene = Boot(d => (d.tokens, d.updateSupport["Medic"]) = (80, "succes"));
         UpgradePanel p = scene.Open();
@@ -131,7 +131,7 @@ public class UpgradeTests : Fresh
     }
 
     [Fact]
-    public void J7_SupportStoreShowsUnlockStateAndSellsAnUnlockedSupport()
+    public void SupportStoreShowsUnlockStateAndSellsAnUnlockedSupport()
     {
         var scene = Boot(d =>
         {
@@ -164,7 +164,7 @@ public class UpgradeTests : Fresh
     }
 
     [Fact]
-    public void J8_SavedSkinIsShownAndDressesTheFighterForItsWeapon()
+    public void SavedSkinIsShownAndDressesTheFighterForItsWeapon()
     {
         var scene = Boot(d =>
         {
