@@ -118,10 +118,7 @@ public class FighterRulesTests : Fresh
     public void AnActiveEnemyWalksAndTurnsAwayFromAWallWhileAStaticOneStays()
     {
         Stage(false, "Handgun");
-        var wall = new GameObject("Wall");
-        wall.layer = StageScene.Layer("Environment");
-        wall.transform.position = new Vector3(-50, 1, 8);
-        wall.AddComponent<BoxCollider>().size = new Vector3(10, 3, 1);
+        StageScene.Obstacle("Wall", new Vector3(-50, 1, 8), new Vector3(10, 3, 1));
         EnemyController walker = StageScene.EnemyAt("Enemy", new Vector3(-50, 0, 0));
         walker._active = true;
         walker.angleRotation = walker.startAngle();

@@ -102,6 +102,18 @@ public static class StageScene
             Host.PutResource("Enemies/" + name, Enemy(name));
     }
 
+    /// <summary>
+    /// A box on the Environment layer, which the walkers' and vehicles' rays see as an obstacle.
+    /// </summary>
+    public static GameObject Obstacle(string name, Vector3 position, Vector3 size)
+    {
+        var go = new GameObject(name);
+        go.layer = Layer("Environment");
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>().size = size;
+        return go;
+    }
+
     public static GameObject Bullet<T>(int layer) where T : AmmoController
     {
         GameObject go = Host.NewAsset(typeof(T).Name);

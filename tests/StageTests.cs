@@ -402,10 +402,7 @@ public class StageTests : Fresh
         StageScene.Squad("Handgun");
         StageScene.Load(3);
         StageScene.StartStage();
-        var wall = new GameObject("Wall");
-        wall.layer = StageScene.Layer("Environment");
-        wall.transform.position = new Vector3(60, 1, 10);
-        wall.AddComponent<BoxCollider>().size = new Vector3(10, 3, 1);
+        StageScene.Obstacle("Wall", new Vector3(60, 1, 10), new Vector3(10, 3, 1));
         EnemyController crushed = StageScene.EnemyAt("Enemy", new Vector3(60, 0, 3));
         MobController target = Spawned("Mobs/Mob", new Vector3(50, 0, 0)).GetComponent<MobController>();
         VehicleController vehicle = Spawned("EnemyVehicles/VehicleEnemy", new Vector3(60, 0, 0)).GetComponent<VehicleController>();
@@ -428,10 +425,7 @@ public class StageTests : Fresh
 
         GameObject sideways = Spawned("EnemyVehicles/VehicleEnemy", new Vector3(-60, 0, -60));
         sideways.transform.rotation = Quaternion.Euler(0, 90, 0);
-        var post = new GameObject("Post");
-        post.layer = StageScene.Layer("Environment");
-        post.transform.position = new Vector3(-56, 1, -59);
-        post.AddComponent<BoxCollider>().size = new Vector3(1, 3, 0.4f);
+        StageScene.Obstacle("Post", new Vector3(-56, 1, -59), new Vector3(1, 3, 0.4f));
         MovingController moving = sideways.GetComponent<MovingController>();
         moving.RayCasting(sideways.transform, 1 << StageScene.Layer("Environment"));
         Assert.True(moving.needRotate);
